@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Ticks the toggle when this potion type has been unlocked.
+/// </summary>
+public class PotionUIItem : MonoBehaviour {
+	public PotionType type;
+	
+	void OnEnable()
+	{
+		bool isUnlocked = false;
+		
+		isUnlocked = Controller.IsPotionUnlocked(type);
+
+		GetComponent<Toggle>().isOn = isUnlocked;
+	}
+}
