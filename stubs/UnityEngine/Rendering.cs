@@ -1,0 +1,275 @@
+// Stand-in for Unity's rendering side: renderers, materials, textures, sprites, particles, lights,
+// cameras and immediate-mode GUI. Nothing is drawn; each holds its values, a camera answers where a
+// point falls on its view, a renderer hears when it enters or leaves every camera's view, and
+// GUI.Button reports the clicks the host queued for its label.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Shader : Object
+	{
+		public static Shader Find(string name) { Shader s = new Shader(); s.name = name; return s; }
+	}
+
+	public class Texture : Object
+	{
+		public int width = 1, height = 1;
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public byte[] EncodeToPNG() { return new byte[0]; }
+		public void Apply() { }
+	}
+
+	public class Sprite : Object
+	{
+		public Texture2D texture;
+		public Rect rect;
+
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+		{
+			return new Sprite { texture = texture, rect = rect };
+		}
+	}
+
+	public class Font : Object { }
+
+	public class Material : Object
+	{
+		public Shader shader;
+		public Color color = Color.white;
+		public Texture mainTexture;
+
+		public Material(Shader shader) { this.shader = shader; }
+
+		public Material(Material source)
+		{
+			shader = source.shader; color = source.color; mainTexture = source.mainTexture;
+			name = source.name;
+		}
+
+		public void SetColor(string name, Color value) { color = value; }
+		public Color GetColor(string name) { return color; }
+		public void SetTexture(string name, Texture value) { mainTexture = value; }
+		public Texture GetTexture(string name) { return mainTexture; }
+		public void SetFloat(string name, float value) { }
+	}
+
+	public class Renderer : Component
+	{
+		static readonly List<Renderer> all = new List<Renderer>();
+		[SerializeField] bool m_Enabled = true;
+		public Material[] sharedMaterials = new Material[0];
+		public Vector3 boundsSize = Vector3.one;
+		public bool receiveShadows = true;
+		bool visible;
+
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+		public bool isVisible { get { return visible; } }
+
+		internal override void Attach(GameObject go)
+		{
+			base.Attach(go);
+			all.Add(this);
+		}
+
+		internal override void OnEngineDestroy() { all.Remove(this); }
+
+		public Material material {
+			get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
+			set {
+				if (sharedMaterials.Length == 0) sharedMaterials = new Material[1];
+				sharedMaterials[0] = value;
+			}
+		}
+
+		public Material sharedMaterial { get { return material; } set { material = value; } }
+
+		public Material[] materials {
+			get { return sharedMaterials; }
+			set { sharedMaterials = value; }
+		}
+
+		public Bounds bounds { get { return new Bounds(transform.position, Vector3.Scale(boundsSize, transform.lossyScale)); } }
+
+		/// <summary>After each frame's LateUpdate: OnBecameVisible/OnBecameInvisible when a renderer enters or leaves every camera's view.</summary>
+		internal static void UpdateVisibility()
+		{
+			Camera[] cameras = Camera.allCameras;
+			foreach (Renderer r in all.ToArray()) {
+				if (r.destroyed) continue;
+				bool now = false;
+				if (r.m_Enabled && r.gameObject.activeInHierarchy)
+					foreach (Camera cam in cameras)
+						if (cam.Sees(r.bounds)) { now = true; break; }
+				if (now == r.visible) continue;
+				r.visible = now;
+				if (r.gameObject.activeInHierarchy)
+					Messages.SendToObject(r.gameObject, now ? "OnBecameVisible" : "OnBecameInvisible", null);
+			}
+		}
+	}
+
+	public class MeshRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
+	public class MeshFilter : Component { public Mesh mesh; public Mesh sharedMesh; }
+
+	public class ParticleSystem : Component
+	{
+		public bool playOnAwake = true;
+		public bool loop = true;
+		public float duration = 1f;
+		bool playing;
+
+		public bool isPlaying { get { return playing; } }
+		public bool isStopped { get { return !playing; } }
+
+		void Awake() { if (playOnAwake) playing = true; }
+
+		public void Play() { playing = true; }
+		public void Play(bool withChildren) { playing = true; }
+		public void Stop() { playing = false; }
+		public void Stop(bool withChildren) { playing = false; }
+		public void Pause() { playing = false; }
+		public void Clear() { }
+		public void Emit(int count) { }
+	}
+
+	public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
+	public enum LightType { Spot = 0, Directional = 1, Point = 2 }
+
+	public class Light : Behaviour
+	{
+		public LightShadows shadows;
+		public LightType type = LightType.Directional;
+		public float intensity = 1f;
+		public float range = 10f;
+		public Color color = Color.white;
+	}
+
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60f;
+		public float nearClipPlane = 0.3f;
+		public float farClipPlane = 1000f;
+		public bool orthographic;
+		public float orthographicSize = 5f;
+		public float depth;
+		public int cullingMask = -1;
+		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+		public Color backgroundColor = Color.black;
+		public Rect rect = new Rect(0f, 0f, 1f, 1f);
+
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
+		public int pixelWidth { get { return Screen.width; } }
+		public int pixelHeight { get { return Screen.height; } }
+
+		/// <summary>The first enabled camera tagged MainCamera on an active object.</summary>
+		public static Camera main {
+			get {
+				foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera")) {
+					Camera c = go.GetComponent<Camera>();
+					if (c != null && c.enabled) return c;
+				}
+				return null;
+			}
+		}
+
+		public static Camera[] allCameras {
+			get {
+				List<Camera> list = new List<Camera>();
+				foreach (Object o in FindObjectsOfType(typeof(Camera)))
+					if (((Camera)o).enabled) list.Add((Camera)o);
+				return list.ToArray();
+			}
+		}
+
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			if (orthographic) {
+				float h = orthographicSize;
+				return new Vector3(0.5f + local.x / (2f * h * aspect), 0.5f + local.y / (2f * h), local.z);
+			}
+			float z = local.z;
+			float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float d = Math.Abs(z) < 1e-6f ? 1e-6f : z;
+			return new Vector3(0.5f + local.x / (d * tan * aspect) * 0.5f, 0.5f + local.y / (d * tan) * 0.5f, z);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 v = WorldToViewportPoint(position);
+			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
+		}
+
+		public Vector3 ViewportToWorldPoint(Vector3 p)
+		{
+			float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			Vector3 local = new Vector3((p.x - 0.5f) * 2f * p.z * tan * aspect, (p.y - 0.5f) * 2f * p.z * tan, p.z);
+			return transform.position + transform.rotation * local;
+		}
+
+		public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z)); }
+
+		public Ray ScreenPointToRay(Vector3 p)
+		{
+			Vector3 far = ScreenToWorldPoint(new Vector3(p.x, p.y, 1f));
+			return new Ray(transform.position, far - transform.position);
+		}
+
+		/// <summary>Whether any part of the bounds lies in front of the camera, inside its view and clip range.</summary>
+		internal bool Sees(Bounds b)
+		{
+			Vector3 lo = b.min, hi = b.max;
+			for (int i = 0; i < 9; i++) {
+				Vector3 p = i == 8 ? b.center : new Vector3((i & 1) != 0 ? hi.x : lo.x, (i & 2) != 0 ? hi.y : lo.y, (i & 4) != 0 ? hi.z : lo.z);
+				Vector3 v = WorldToViewportPoint(p);
+				if (v.z >= nearClipPlane && v.z <= farClipPlane && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f) return true;
+			}
+			return false;
+		}
+	}
+
+	public class GUIStyle
+	{
+		public int fontSize;
+	}
+
+	/// <summary>Immediate-mode GUI: Button answers true once for a click the host queued for that label.</summary>
+	public static class GUI
+	{
+		static readonly List<string> queued = new List<string>();
+		static readonly List<string> current = new List<string>();
+		/// <summary>The labels drawn in the last frame's OnGUI.</summary>
+		public static readonly List<string> drawn = new List<string>();
+
+		public static void Click(string label) { queued.Add(label); }
+
+		internal static void BeginFrame()
+		{
+			current.Clear();
+			current.AddRange(queued);
+			queued.Clear();
+			drawn.Clear();
+		}
+
+		internal static void EndFrame() { current.Clear(); }
+
+		internal static void Reset() { queued.Clear(); current.Clear(); drawn.Clear(); }
+
+		public static bool Button(Rect position, string text)
+		{
+			drawn.Add(text);
+			return current.Remove(text);
+		}
+
+		public static void Box(Rect position, string text) { drawn.Add(text); }
+		public static void Label(Rect position, string text) { drawn.Add(text); }
+	}
+}
