@@ -1,0 +1,38 @@
+// Stand-in for Unity's AndroidJavaClass and AndroidJavaObject: there is no Java VM on this
+// platform, so each call logs what it would call on Android and returns no value.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class AndroidJavaObject : IDisposable
+	{
+		readonly string className;
+
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+
+		protected static string Describe(object[] args) { return string.Join(", ", args.Select(a => a == null ? "null" : a.ToString()).ToArray()); }
+
+		public void Call(string methodName, params object[] args) { Debug.Log("Android: " + className + "." + methodName + "(" + Describe(args) + ")"); }
+
+		public void CallStatic(string methodName, params object[] args) { Debug.Log("Android: " + className + "." + methodName + "(" + Describe(args) + ")"); }
+
+		public T CallStatic<T>(string methodName, params object[] args)
+		{
+			CallStatic(methodName, args);
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + methodName) : default(T);
+		}
+
+		public T GetStatic<T>(string fieldName)
+		{
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + fieldName) : default(T);
+		}
+
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+}
