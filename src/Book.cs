@@ -1,5 +1,5 @@
 using UnityEngine;
-using Constants;
+using static Constants;
 using DG.Tweening;
 
 /// <summary>

@@ -11,7 +11,7 @@ public class EnemyAttackNotification : MonoBehaviour {
 
         if (!hasShownNotification) {
             hasShownNotification = true;
-            GameController.SharedController().ShowAchNotification(message, ObsaRa.NotificationManager.NotificationType.kNotificationEgg);
+            GameController.SharedController().ShowAchNotification(message);
         }
     }
 }

@@ -28,7 +28,7 @@ public class EnemyBoss : MonoBehaviour
     public void CheckIfKilled()
     {
         bool enemyBossExist = false;
-        if (bossCategory == Constants.BossCategory.kBossCategoryBoss)
+        if (bossCategory == Constants.BossCategory.kBossNormal)
         {
             if (Controller.IsBossKilled(bossType))
             {

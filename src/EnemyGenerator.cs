@@ -577,7 +577,7 @@ public class EnemyGenerator : MonoBehaviour {
 
         totalEnemies -= 1;
 
-        if (enemy.extra == Constants.ExtraType.kExtraTypeNone) {
+        if (enemy.extra == Constants.ExtraType.kExtraNone) {
 
             return;
         }

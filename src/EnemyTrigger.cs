@@ -19,7 +19,7 @@ public class EnemyTrigger : MonoBehaviour
         if (other.gameObject.CompareTag("Player"))
         {
 
-            if (type == Constants.EnemyTriggerType.kSmall)
+            if (type == Constants.EnemyTriggerType.kEnemyTriggerSmall)
             {
                 //Provoke small enemies
                 creatorPlace.ProvokeSmallEnemies(other.GetComponent<KTPlayer>());

@@ -1,6 +1,6 @@
 using Mad;
 using System;
-using Constants;
+using static Constants;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -335,7 +335,7 @@ public class UIController : MonoBehaviour
 			levelText.text = Controller.GetLevel ().ToString ();
 
 		if (gameTitleText != null)
-			gameTitleText.text = (GameController.GetPlayerSpeciesName () + " WORLD").ToUpper ();
+			gameTitleText.text = (Controller.mainCharacter + " WORLD").ToUpper ();
 
 		// Every text in the array shows the same balance, formatted with group separators (12345
 		// becomes "12,345").

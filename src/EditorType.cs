@@ -1,0 +1,5 @@
+public enum EditorType {
+	kTexture = 0,
+	kTatoo,
+	kCallSound
+}

@@ -1,0 +1,10 @@
+public enum FamilyInteractionState {
+	kNone = 0,
+	kIdle,
+	kMovingTowardsPlayer,
+	kAskingPlayer,
+	kFightingPlayer,
+	kRunningAway,
+	kBecomingFamily,
+	kBecameFamily
+}

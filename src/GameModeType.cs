@@ -1,0 +1,4 @@
+public enum GameModeType {
+	kOffline = 0,
+	kOnline
+}

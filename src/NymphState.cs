@@ -1,0 +1,5 @@
+public enum NymphState {
+	kFound = 0,
+	kBlowPetals,
+	kFly
+}

@@ -1,0 +1,5 @@
+public enum PickUpType {
+	kPotion = 0,
+	kKey,
+	kPoints
+}
