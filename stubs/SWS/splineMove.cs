@@ -1,7 +1,7 @@
 // Stand-in for Simple Waypoint System's splineMove (SWS): StartMove puts the object on the first
-// waypoint (the child transforms of pathContainer's object, in order) and moves it each frame at
-// speed units per second to each next one, reading where they are as it goes; it stops at the last
-// waypoint or on Stop.
+// waypoint (the child transforms of pathContainer's object, in order) and carries it along the path
+// at speed units per second, as a path tween does: where it is on the path depends on the time
+// gone, reading where the waypoints are as it goes; it stops at the last waypoint or on Stop.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,7 +13,7 @@ namespace SWS
 		public float speed = 5f;
 
 		readonly List<Transform> waypoints = new List<Transform>();
-		int next;
+		float travelled;
 		bool moving;
 
 		public void StartMove()
@@ -26,36 +26,37 @@ namespace SWS
 			foreach (Transform waypoint in pathContainer.transform) waypoints.Add(waypoint);
 			if (waypoints.Count == 0) return;
 			transform.position = waypoints[0].position;
-			next = 1;
-			moving = next < waypoints.Count;
+			travelled = 0f;
+			moving = waypoints.Count > 1;
 		}
 
 		public void Stop()
 		{
 			moving = false;
 			waypoints.Clear();
-			next = 0;
+			travelled = 0f;
 		}
 
 		void Update()
 		{
 			if (!moving) return;
-			float step = speed * Time.deltaTime;
-			while (moving && step > 0f) {
-				if (waypoints[next] == null) {
+			travelled += speed * Time.deltaTime;
+			float left = travelled;
+			for (int i = 1; i < waypoints.Count; i++) {
+				if (waypoints[i] == null || waypoints[i - 1] == null) {
 					Stop();
 					return;
 				}
-				Vector3 goal = waypoints[next].position;
-				float distance = Vector3.Distance(transform.position, goal);
-				if (distance > step) {
-					transform.position = Vector3.MoveTowards(transform.position, goal, step);
+				Vector3 from = waypoints[i - 1].position, to = waypoints[i].position;
+				float length = Vector3.Distance(from, to);
+				if (left <= length) {
+					transform.position = Vector3.MoveTowards(from, to, left);
 					return;
 				}
-				transform.position = goal;
-				step -= distance;
-				if (++next >= waypoints.Count) moving = false;
+				left -= length;
 			}
+			transform.position = waypoints[waypoints.Count - 1].position;
+			moving = false;
 		}
 	}
 }

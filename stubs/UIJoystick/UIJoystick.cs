@@ -1,5 +1,6 @@
 // Stand-in for the UIJoystick kit: a stick driven by dragging; the drag from where it was pressed,
-// over radius, gives a value of length up to 1, raised through OnJoystickStart/Move/End.
+// over radius, gives a value of length up to 1, raised through OnJoystickStart, then OnJoystickMove
+// every frame while it is held, and OnJoystickEnd.
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -28,9 +29,12 @@ public class UIJoystick : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
 	public void OnDrag(PointerEventData eventData)
 	{
-		if (!dragging) return;
-		Value = ValueAt(eventData.position);
-		if (OnJoystickMove != null) OnJoystickMove(Value);
+		if (dragging) Value = ValueAt(eventData.position);
+	}
+
+	void Update()
+	{
+		if (dragging && OnJoystickMove != null) OnJoystickMove(Value);
 	}
 
 	public void OnEndDrag(PointerEventData eventData)

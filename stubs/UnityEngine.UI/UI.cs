@@ -14,6 +14,7 @@ namespace UnityEngine
 		public RenderMode renderMode;
 		public Camera worldCamera;
 		public int sortingOrder;
+		public float scaleFactor = 1f;
 	}
 
 	public class CanvasGroup : Behaviour

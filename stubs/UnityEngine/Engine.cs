@@ -324,6 +324,8 @@ namespace UnityEngine
 		/// <summary>Runs one frame of dt seconds of real time.</summary>
 		public static void Step(float dt)
 		{
+			// What the host did between frames counts as done in the last one: its destroys land first.
+			FlushDestroys();
 			if (pendingScene != null) LoadPendingScene();
 			Time.BeginFrame(dt);
 			Input.BeginFrame();
@@ -390,12 +392,17 @@ namespace UnityEngine
 					if (!pendingDestroy.Contains(delayedDestroy[i].Value)) pendingDestroy.Add(delayedDestroy[i].Value);
 					delayedDestroy.RemoveAt(i);
 				}
+			FlushDestroys();
+			if (pendingScene != null) LoadPendingScene();
+		}
+
+		static void FlushDestroys()
+		{
 			while (pendingDestroy.Count > 0) {
 				Object o = pendingDestroy[0];
 				pendingDestroy.RemoveAt(0);
 				DestroyNow(o);
 			}
-			if (pendingScene != null) LoadPendingScene();
 		}
 
 		static void LoadPendingScene()

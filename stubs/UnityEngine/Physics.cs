@@ -124,7 +124,8 @@ namespace UnityEngine
 			hit = new RaycastHit();
 			Bounds b = bounds;
 			float d;
-			if (!b.IntersectRay(ray, out d) || d > maxDistance) return false;
+			// As in Unity, a ray that starts inside a collider does not hit it.
+			if (b.Contains(ray.origin) || !b.IntersectRay(ray, out d) || d > maxDistance) return false;
 			Vector3 p = ray.GetPoint(d);
 			Vector3 n = Vector3.up;
 			float best = float.MaxValue;
@@ -180,10 +181,10 @@ namespace UnityEngine
 			float r = WorldRadius;
 			Vector3 oc = ray.origin - c;
 			float b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r;
-			if (q > 0f && b > 0f) return false;
+			if (q <= 0f || b > 0f) return false;
 			float disc = b * b - q;
 			if (disc < 0f) return false;
-			float d = Math.Max(0f, -b - (float)Math.Sqrt(disc));
+			float d = -b - (float)Math.Sqrt(disc);
 			if (d > maxDistance) return false;
 			hit.point = ray.GetPoint(d);
 			hit.normal = (hit.point - c).normalized;

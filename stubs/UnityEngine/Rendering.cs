@@ -21,6 +21,7 @@ namespace UnityEngine
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public byte[] EncodeToPNG() { return new byte[0]; }
+		public byte[] EncodeToJPG() { return new byte[0]; }
 		public void Apply() { }
 	}
 
