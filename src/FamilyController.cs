@@ -33,6 +33,38 @@ public class FamilyController : MonoBehaviour {
 
 	void SetupStartingFamily()
 	{
+		// Mates are numbers 1 to maxFamilyMembers-1; number 4 is the cub. A mate that is not yet a
+		// friend appears only if it has a starting point.
+		for(int i=1; i<maxFamilyMembers; i++)
+		{
+			if(Controller.IsFamilyFriend(i) || i <= nonFriendsStartingPoints.Length)
+			{
+				CreateFamilyMember(i);
+			}
+		}
+
+		if(Controller.IsCubBorned())
+		{
+			CreateFollowingCub();
+		}
+	}
+
+	void CreateFamilyMember(int currFamilyNumber)
+	{
+		FamilyMember fm = Instantiate(familyPrefab) as FamilyMember;
+		fm.familyNumber = currFamilyNumber;
+		fm.name = "FamilyMember_"+currFamilyNumber;
+
+		// A friend places itself by the player and follows (FamilyMember.Start); any other mate
+		// waits wild at its starting point with an 8 unit trigger, as the cub does.
+		if(!Controller.IsFamilyFriend(currFamilyNumber))
+		{
+			fm.gameObject.AddComponent<FamilyInteraction>();
+			SphereCollider col = fm.gameObject.AddComponent<SphereCollider>();
+			col.radius = 8f;
+			col.isTrigger = true;
+			fm.transform.position = nonFriendsStartingPoints[currFamilyNumber-1].position;
+		}
 	}
 
 	void CreateSittingCub()

@@ -72,6 +72,7 @@ public class FamilyInteraction : MonoBehaviour {
 	void Sit()
 	{
 		myAnimator.SetTrigger("Sit");
+		state = FamilyInteractionState.kIdle;
 		GetComponent<FamilyMember>().enabled = false;
 	}
 

@@ -1599,7 +1599,7 @@ public class KTPlayer : MonoBehaviour
 			{
 				curState = Constants.HelpState.kHelpOn;
 			}
-			else if (countOfMembersNotHelping == 4)
+			else if (countOfMembersNotHelping == familyMembers.Count)
 			{
 				curState = Constants.HelpState.kHelpNoFamily;
 			}
