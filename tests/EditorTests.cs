@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Job 15: the character editor's options, shown and chosen through KTToggle.</summary>
+public class EditorTests : GameTest
+{
+	static KTToggle Option(int i) { return Game.characterEditor.optionToggles[i]; }
+
+	[Fact]
+	public void OptionsShowTheirLockAndALockedChoiceCanBeBought()
+	{
+		StartOffline();
+		Earn(1500);
+		Press("MenuPressed");
+		Press("EditPressed");
+
+		Assert.True(Option(0).toggle.isOn);
+		Assert.False(Option(1).lockObject.activeSelf);
+		Assert.True(Option(3).lockObject.activeSelf);
+		Assert.False(Option(7).gameObject.activeSelf);
+		Assert.False(Game.characterEditor.purchaseButton.gameObject.activeSelf);
+
+		Do("toggle Option3");
+		Assert.True(Game.characterEditor.purchaseButton.gameObject.activeSelf);
+		Assert.Equal("Unlock with 1000", Game.characterEditor.priceText.text);
+		Press("PurchaseButtonPressed");
+
+		Assert.Equal(500, Controller.GetCurrency());
+		Assert.True(Controller.IsTexturePurchased(0, 3));
+		Assert.False(Option(3).lockObject.activeSelf);
+	}
+}

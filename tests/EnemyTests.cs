@@ -1,0 +1,74 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 5, 6 and 17: fighting enemies, being bitten, and bosses.</summary>
+public class EnemyTests : GameTest
+{
+	static void AttackUntilDead(Enemy enemy)
+	{
+		for (int i = 0; i < 20 && enemy.State != Constants.EnemyState.kEnemyDead; i++) {
+			Assert.True(SceneKit.Press("AttackClicked", null));
+			Wait(0.5f);
+		}
+	}
+
+	[Fact]
+	public void AnAttackedEnemyLosesHealthDiesAndPaysPointsAndExperience()
+	{
+		StartOffline();
+		Earn(900);
+		Enemy guard = Named<Enemy>("ChestGuard");
+		Do("walk ChestGuard");
+		Press("AttackClicked");
+		Assert.Equal(30, guard.health);
+		Assert.Equal(Color.yellow, guard.energyBar.GetComponent<EnergyBarToolkit.FilledRendererUGUI>().spriteBarColor);
+
+		AttackUntilDead(guard);
+
+		Assert.Equal(Constants.EnemyState.kEnemyDead, guard.State);
+		Assert.Equal(1050, Controller.GetCurrency());
+		Assert.Equal(2, Controller.GetLevel());
+		Assert.Equal(1, Controller.GetKills((int)Constants.EnemyType.kEnemyWolf));
+		Assert.Equal("Level Up", UI.msgText.text);
+		Assert.Equal("EatEnemy", guard.tag);
+		Assert.True(Named<Chest>("Chest").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AProvokedEnemyChasesAndBitesThePlayerDown()
+	{
+		StartOffline();
+		Enemy guard = Named<Enemy>("GemGuard");
+		Player.transform.position = guard.transform.position + new Vector3(0f, 0f, -15f);
+		Wait(0.5f);
+		Assert.Equal(Constants.EnemyState.kEnemyRunning, guard.State);
+		Wait(3f);
+
+		Assert.Equal(Constants.EnemyState.kEnemyAttacking, guard.State);
+		Assert.True(UI.healthSlider.CurrentValue < 325);
+		Wait(60f);
+		Assert.Equal(Constants.PlayerState.kPlayerDead, Player.State);
+		Assert.True(UI.gameOverItems.activeSelf);
+		Assert.Equal(Constants.EnemyState.kEnemyIdle, guard.State);
+	}
+
+	[Fact]
+	public void ABossKillIsSavedAlertsActivatesItsTaskAndStaysDead()
+	{
+		StartOffline();
+		Enemy boss = Named<Enemy>("SpiderBoss");
+		Do("walk SpiderBoss");
+
+		AttackUntilDead(boss);
+
+		Assert.True(Controller.IsBossKilled(Constants.EnemyBossType.kBossSpider));
+		Assert.Equal("Boss Defeated", UI.msgText.text);
+		Task task = Named<Task>("BossTask");
+		Assert.NotNull(task);
+		Do("walk BossTask");
+		Assert.True(Controller.IsTaskCompleted(2));
+		Restart();
+		Assert.Null(GameObject.Find("SpiderBoss"));
+		Assert.NotNull(GameObject.Find("ClanChief"));
+	}
+}
