@@ -440,9 +440,10 @@ public static class GamePlayScene
 		editor.priceText = Label("Price", editor.purchaseButton.transform);
 		editor.currencyText = Label("Currency", p);
 		Button done = Btn("Done", p, editor, "DonePressed");
-		Button back = Btn("Back", p, click, "EditBackPressed");
 		Also(done, () => { panel.SetActive(false); gc.HideEditScreen(); });
+		Button back = Widget<Button>("Back", p);
 		Also(back, () => panel.SetActive(false));
+		On(back, click, "EditBackPressed");
 	}
 
 	static KTToggle Option(string name, ToggleGroup group)

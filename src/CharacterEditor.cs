@@ -372,10 +372,10 @@ public class CharacterEditor : MonoBehaviour {
 		// Slot 0 is the player; family member i uses slot i + 1, so the player may have at most
 		// four family members.
 		if (Controller.IsTexturePurchased(0, charactersTextureIndexes[0])) {
-			GameController.SharedController().player.UpdateMaterial(0);
+			GameController.SharedController().player.UpdateMaterial(charactersTextureIndexes[0]);
 		}
 		if (Controller.IsTatooPurchased(0, charactersTatooIndexes[0])) {
-			GameController.SharedController().player.UpdateTatoo(0);
+			GameController.SharedController().player.UpdateTatoo(charactersTatooIndexes[0]);
 		}
 
 		PlayButtonClickSound();

@@ -1000,6 +1000,9 @@ public static class Controller
 		if(!IsEnemyClanKilled(num)){
 			string key=enemyClanDeathKey+enemyClanDeathKey.GetHashCode()+num+num.GetHashCode();
 			SetValue(key,-1);
+			if(IsGameWon()&&GameController.SharedController()!=null){
+				GameController.SharedController().ShowGameWonAlert();
+			}
 		}
 		return AreAllEnemyClansDefeated();
 	}

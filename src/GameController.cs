@@ -958,7 +958,7 @@ public class GameController : MonoBehaviour
         miniMap.SetActive(true);
         if (player)
         {
-            player.UpdateMaterial(0);
+            player.UpdateMaterial(Controller.GetTextureIndex(0));
         }
     }
 

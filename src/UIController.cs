@@ -795,7 +795,7 @@ public class UIController : MonoBehaviour
 	/// </summary>
 	public void PurchaseInvicibility (bool isForced = false)
 	{
-		if (CanPurchase (2000) || isForced)
+		if (isForced || CanPurchase (2000))
 		{
 			Controller.UpdateInvincibilites (1);
 			if (isForced) UpdateGameUI();
@@ -810,7 +810,7 @@ public class UIController : MonoBehaviour
 
 	public void PurchaseIceBall(bool isForced = false)
     {
-        if (CanPurchase (2000) || isForced)
+        if (isForced || CanPurchase (2000))
 		{
 			Controller.UpdateIceBalls (2);
 			if (isForced) UpdateGameUI();
@@ -825,7 +825,7 @@ public class UIController : MonoBehaviour
 	
 	public void PurchaseFireball(bool isForced = false)
     {
-        if (CanPurchase (4000) || isForced)
+        if (isForced || CanPurchase (4000))
 		{
 			Controller.UpdateFireballs (3);
 			if (isForced) UpdateGameUI();
@@ -840,7 +840,7 @@ public class UIController : MonoBehaviour
 
 	public void PurchaseLightening (bool isForced = false)
 	{
-		if (CanPurchase (2000) || isForced)
+		if (isForced || CanPurchase (2000))
 		{
 			Controller.UpdateLightenings (3);
 			if (isForced) UpdateGameUI();

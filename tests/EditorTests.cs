@@ -30,4 +30,29 @@ public class EditorTests : GameTest
 		Assert.True(Controller.IsTexturePurchased(0, 3));
 		Assert.False(Option(3).lockObject.activeSelf);
 	}
+
+	[Fact]
+	public void DonePutsTheChosenLookOnThePlayerAndLeavingKeepsIt()
+	{
+		StartOffline();
+		Renderer body = Player.myRenderer[0];
+		Press("MenuPressed");
+		Press("EditPressed");
+		Do("toggle Option1");
+		Do("toggle TatooType");
+		Controller.CraftTatoo(2);
+		Do("toggle TextureType");
+		Do("toggle TatooType");
+		Do("toggle Option2");
+
+		Press("DonePressed");
+
+		Assert.Same(Game.characterEditor.mats[1], body.materials[0]);
+		Assert.Same(Game.characterEditor.tatooTextures[2], body.materials[1].mainTexture);
+		Press("EditPressed");
+		Press("EditBackPressed");
+		Assert.Same(Game.characterEditor.mats[1], body.materials[0]);
+		Assert.Equal(1, Controller.GetTextureIndex(0));
+		Assert.Equal(2, Controller.GetTatooIndex(0));
+	}
 }

@@ -71,4 +71,24 @@ public class EnemyTests : GameTest
 		Assert.Null(GameObject.Find("SpiderBoss"));
 		Assert.NotNull(GameObject.Find("ClanChief"));
 	}
+
+	[Fact]
+	public void AGameWhoseLastKillIsAClanIsWon()
+	{
+		StartOffline();
+		foreach (Constants.EnemyBossType type in System.Enum.GetValues(typeof(Constants.EnemyBossType))) {
+			Controller.KillBoss(type);
+			Controller.KillSuperBoss(type);
+		}
+		for (int clan = 2; clan <= 4; clan++) Controller.KillEnemyClan(clan);
+		Enemy chief = Named<Enemy>("ClanChief");
+		Do("walk ClanChief");
+
+		AttackUntilDead(chief);
+		Wait(1.5f);
+
+		Assert.True(Controller.IsEnemyClanKilled(1));
+		Assert.Equal("You Won The Game!!!!", UI.msgText.text);
+		Assert.True(Named<Task>("ClanTask").gameObject.activeSelf);
+	}
 }
