@@ -19,6 +19,8 @@ public class GameHost
 		"press <handler> [arg]   press the scene button that calls that handler (or the button of that name)\n" +
 		"stick <x> <y>           drag the on-screen stick (-1..1 each way); release lets it go\n" +
 		"release                 let go of the stick\n" +
+		"drag <dx> <dy>          drag across the screen (turns the camera; a finger on a phone)\n" +
+		"pinch <pixels>          spread two fingers apart (together if negative) to zoom\n" +
 		"toggle <name>           touch a toggle\n" +
 		"slider <name> <value>   move a slider\n" +
 		"type <name> <text>      type into an input field\n" +
@@ -85,6 +87,16 @@ public class GameHost
 			case "release":
 				Joystick().OnEndDrag(Pointer(Vector2.zero));
 				break;
+			case "drag":
+				Drag(Parse(words[1]), Parse(words[2]));
+				break;
+			case "pinch":
+				float d = Parse(arg1) / 2f;
+				Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(100f, 100f), deltaPosition = new Vector2(-d, 0f), phase = TouchPhase.Moved },
+					new Touch { fingerId = 1, position = new Vector2(200f, 100f), deltaPosition = new Vector2(d, 0f), phase = TouchPhase.Moved });
+				Engine.Step(Engine.frameTime);
+				Input.SetTouches();
+				break;
 			case "toggle":
 				Find<Toggle>(arg1).OnPointerClick(null);
 				break;
@@ -132,6 +144,23 @@ public class GameHost
 	}
 
 	static float Parse(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	/// <summary>A drag for one frame: the mouse held and moved on the desktop, one finger on a phone.</summary>
+	static void Drag(float dx, float dy)
+	{
+		if (Application.isMobilePlatform) {
+			Input.SetTouches(new Touch { position = new Vector2(300f, 300f), deltaPosition = new Vector2(dx, dy), phase = TouchPhase.Moved });
+		} else {
+			Input.SetKey(KeyCode.Mouse0, true);
+			Input.SetAxis("Mouse X", dx);
+			Input.SetAxis("Mouse Y", dy);
+		}
+		Engine.Step(Engine.frameTime);
+		Input.SetTouches();
+		Input.SetKey(KeyCode.Mouse0, false);
+		Input.SetAxis("Mouse X", 0f);
+		Input.SetAxis("Mouse Y", 0f);
+	}
 
 	/// <summary>
 	/// Presses the button on screen that calls the handler; when none is on screen (the menu hides

@@ -63,6 +63,9 @@ public static class GamePlayScene
 		kt.topTargetPos = new Vector3(0f, 14f, -3f);
 		kt.topTargetRotation = new Vector3(75f, 0f, 0f);
 		cam.AddComponent<CameraLookAt>();
+		PinchZoom pinch = cam.AddComponent<PinchZoom>();
+		pinch.minFieldOfView = 30f;
+		pinch.maxFieldOfView = 90f;
 		SWS.PathManager path = Obj("CameraPath", null).AddComponent<SWS.PathManager>();
 		Obj("Waypoint0", path.transform, new Vector3(-12f, 2f, 0f));
 		Obj("Waypoint1", path.transform, new Vector3(-8f, 1f, 0f));
@@ -127,7 +130,7 @@ public static class GamePlayScene
 		BuildGame(gc, ui, click, game);
 		BuildMap(gc, map, menu);
 		BuildGameOver(gc, ui, click, canvas);
-		BuildPopups(gc, ui, matchMaker, canvas);
+		BuildPopups(gc, ui, matchMaker, canvas, menu.transform.Find("StartPanel").gameObject, menu.transform.Find("ResumePanel").gameObject);
 		BuildEditor(gc, click, canvas);
 
 		FadeInFadeOut fade = Panel("Fade", canvas.transform, false).AddComponent<FadeInFadeOut>();
@@ -343,7 +346,10 @@ public static class GamePlayScene
 	{
 		GameObject miniMap = Panel("MiniMap", map.transform, false);
 		gc.miniMap = miniMap;
-		gc.smallMiniMap = miniMap.AddComponent<bl_MiniMap>();
+		GameObject miniMapCamera = Obj("MiniMapCamera", null, new Vector3(0f, 100f, 0f));
+		gc.smallMiniMap = miniMapCamera.AddComponent<bl_MiniMap>();
+		gc.smallMiniMap.m_Target = miniMapCamera;
+		gc.smallMiniMap.iconsRoot = (RectTransform)miniMap.transform;
 		GameObject full = Panel("FullMap", menu.transform, false);
 		gc.fullMiniMap = full;
 		FullScreenMap fullMap = full.AddComponent<FullScreenMap>();
@@ -377,7 +383,7 @@ public static class GamePlayScene
 		Btn("Home", over, click, "HomeClicked");
 	}
 
-	static void BuildPopups(GameController gc, UIController ui, PhotonMatchMaker matchMaker, GameObject canvas)
+	static void BuildPopups(GameController gc, UIController ui, PhotonMatchMaker matchMaker, GameObject canvas, GameObject start, GameObject resume)
 	{
 		ui.popup = Panel("Popup", canvas.transform, false).AddComponent<Popup>();
 		ui.popup.messageLabel = Label("Message", ui.popup.transform);
@@ -394,6 +400,9 @@ public static class GamePlayScene
 		mm.timerText.gameObject.SetActive(false);
 		mm.leaveButton = Btn("Leave", mm.transform, mm, "OnLeavePressed");
 		mm.closeButton = Btn("Close", mm.transform, mm, "OnClosePressed");
+		// Leaving before a match started brings the start buttons back.
+		foreach (Button b in new Button[] { mm.leaveButton, mm.closeButton })
+			Also(b, () => { if (!gc.isGameStarted) { start.SetActive(true); resume.SetActive(false); } });
 		matchMaker.matchMakerPopup = mm;
 	}
 

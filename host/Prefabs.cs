@@ -198,7 +198,7 @@ public static class Prefabs
 		e.attackClip = Clip("Bite", 0.5f);
 		model.GetComponentInChildren<SkinnedMeshRenderer>().gameObject.AddComponent<EnemyRenderer>().parentEnemy = e;
 		go.AddComponent<EnemyActions>();
-		go.AddComponent<EnemyEatTransform>();
+		go.AddComponent<EnemyEatTransform>().pickUpRefPoint = Obj("Neck", go.transform, new Vector3(0f, 1f, 0.8f)).transform;
 		go.AddComponent<Food>();
 		go.AddComponent<PhysicalIdleMovement>();
 		if (online) {

@@ -203,7 +203,7 @@ public static class SceneKit
 	}
 
 	/// <summary>
-	/// Gives every engine-side field still empty under root a blank placeholder: a clip, sprite,
+	/// Gives every public engine-side field still empty under root a blank placeholder: a clip, sprite,
 	/// material or texture, or a child object holding the component, as art the scene would hold.
 	/// </summary>
 	public static void Fill(GameObject root)
@@ -222,8 +222,7 @@ public static class SceneKit
 	{
 		for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (!f.IsInitOnly && (f.IsPublic || f.GetCustomAttributes(typeof(SerializeField), true).Length > 0)
-					&& typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
+				if (!f.IsInitOnly && f.IsPublic && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
 					yield return f;
 	}
 

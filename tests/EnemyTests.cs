@@ -91,4 +91,42 @@ public class EnemyTests : GameTest
 		Assert.Equal("You Won The Game!!!!", UI.msgText.text);
 		Assert.True(Named<Task>("ClanTask").gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void AnAmbushArrivesBehindThePlayerAndRunsAwayLater()
+	{
+		StartOffline();
+		Assert.True(Game.amubshController.IsInvoking("CreateAmbush"));
+		Game.amubshController.SendMessage("CreateAmbush");
+		AmbushEnemy ambusher = Object.FindObjectOfType<AmbushEnemy>();
+
+		Assert.True(Player.transform.InverseTransformPoint(ambusher.transform.position).z < 0f);
+		Wait(1f);
+		Assert.Equal("Ambush Attack", UI.msgText.text);
+		Assert.True(ambusher.GetComponent<Enemy>().IsProvoked());
+		Wait(15f);
+		Assert.Equal(Constants.EnemyState.kEnemyRunAway, ambusher.GetComponent<Enemy>().State);
+		Wait(8f);
+		Assert.False(ambusher);
+	}
+
+	[Fact]
+	public void WhenEverythingIsDefeatedGameOverOffersToResetTheBosses()
+	{
+		StartOffline();
+		foreach (Constants.EnemyBossType type in System.Enum.GetValues(typeof(Constants.EnemyBossType))) {
+			Controller.KillBoss(type);
+			Controller.KillSuperBoss(type);
+		}
+		for (int clan = 1; clan <= 4; clan++) Controller.KillEnemyClan(clan);
+		UI.hungerSlider.DecrementSliderValue(1f);
+		Wait(3f);
+
+		Press("ResetBosses");
+
+		Assert.False(Controller.IsBossKilled(Constants.EnemyBossType.kBossSpider));
+		Assert.False(Controller.IsEnemyClanKilled(1));
+		Assert.Equal(Constants.EnemyBossType.kBossSpider, Controller.GetUnlockBoss());
+		Assert.False(Game.resetBossesRectTransform.gameObject.activeSelf);
+	}
 }

@@ -489,6 +489,8 @@ namespace UnityEngine
 
 		static void Raise(Collider a, Collider b, string phase)
 		{
+			// A collider switched off by an earlier message of this step raises nothing more.
+			if (!a.Live || !b.Live) return;
 			if (a.isTrigger || b.isTrigger) {
 				Send(a, "OnTrigger" + phase, b);
 				Send(b, "OnTrigger" + phase, a);

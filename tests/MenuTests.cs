@@ -1,0 +1,80 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 12, 22, 23 and 25: rewards and ads, settings, the flow between screens, and social links.</summary>
+public class MenuTests : GameTest
+{
+	[Fact]
+	public void TheRewardedVideoPaysAndEveryThirdMenuPressAsksForAnAd()
+	{
+		StartOffline();
+		Press("MenuPressed");
+		Press("ShowRewardedVideo");
+		Assert.Equal(500, Controller.GetCurrency());
+		Assert.Contains("You earned 500", UI.popup.messageLabel.text);
+		Press("MenuClosePressed");
+
+		Press("MenuPressed");
+		Press("MenuClosePressed");
+		Assert.False(Logged("Ad Show Interstial"));
+		Press("MenuPressed");
+		Assert.True(Logged("Ad Show Interstial"));
+	}
+
+	[Fact]
+	public void SettingsApplyAndAreSaved()
+	{
+		StartGame();
+		Do("slider Music 0.4");
+		Assert.Equal("40 %", UI.musicText.text);
+		Assert.Equal(1f, Controller.GetMusicValue());
+		Press("PersistSoundValues");
+		Do("toggle Low");
+		Do("type Name Greyfang");
+
+		Assert.Equal(LightShadows.None, Game.shadowsLight.shadows);
+		Restart();
+		Assert.Equal(0.4f, Controller.GetMusicValue());
+		Assert.Equal(Constants.Quality.kQualityLow, Controller.GetQuality());
+		Assert.True(Named<UnityEngine.UI.Toggle>("Low").isOn);
+		Assert.Equal("Greyfang", UI.nameField.text);
+	}
+
+	[Fact]
+	public void PauseMenuAndQuitPopupMoveBetweenScreens()
+	{
+		StartOffline();
+		Press("PauseClicked");
+		Assert.Equal(0f, Time.timeScale);
+		Press("MenuPressed");
+		Assert.True(UI.menuUIObj.activeSelf);
+		Press("MenuClosePressed");
+		Assert.True(UI.gameUIObj.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+		Press("MenuPressed");
+		Press("ShowPopup");
+		Press("NoPressed");
+		Assert.Equal(1f, Time.timeScale);
+		Press("ShowPopup");
+
+		Press("YesPressed");
+		Wait(0.5f);
+
+		Assert.True(UI.menuUIObj.activeSelf);
+		Assert.Null(Player);
+	}
+
+	[Fact]
+	public void SocialButtonsOpenTheirPages()
+	{
+		Application.platform = RuntimePlatform.Android;
+		StartGame();
+		Press("GoToRate");
+		Press("LikeUsPressed");
+		Press("SharePressed");
+
+		Assert.Contains("market://details?id=com.wolf.world.multiplayer", Application.openedUrls);
+		Assert.Contains("https://www.facebook.com/fenvelio/", Application.openedUrls);
+		Assert.True(Logged("Share: Come check out"));
+	}
+}

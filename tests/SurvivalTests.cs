@@ -1,0 +1,74 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 7 to 9: the meters, drinking, and eating or carrying what was hunted.</summary>
+public class SurvivalTests : GameTest
+{
+	[Fact]
+	public void MetersDrainWarnAndAnEmptyOneEndsTheGame()
+	{
+		Controller.PurchaseRemoveAds();
+		StartOffline();
+		float water = UI.waterSlider.CurrentValue;
+		Wait(10f);
+		Assert.True(UI.waterSlider.CurrentValue < water);
+		UI.waterSlider.DecrementSliderValue(UI.waterSlider.CurrentValue - 0.25f);
+		Wait(0.2f);
+		Assert.Equal("Your Wolf is getting thirsty!", UI.msgText.text);
+		Vector2 restart = Game.restartButtonRectTransform.anchoredPosition;
+
+		UI.hungerSlider.DecrementSliderValue(1f);
+		Wait(3f);
+
+		Assert.Equal(Constants.PlayerState.kPlayerDead, Player.State);
+		Assert.True(UI.gameOverItems.activeSelf);
+		Assert.False(Game.removeAdsButtonRectTransform.gameObject.activeSelf);
+		Assert.Equal(restart.y + 113f, Game.restartButtonRectTransform.anchoredPosition.y);
+	}
+
+	[Fact]
+	public void DrinkingAtTheWaterRefillsIt()
+	{
+		StartOffline();
+		Do("walk Water");
+		float water = UI.waterSlider.CurrentValue;
+
+		Press("DrinkButtonPressed");
+		Wait(4f);
+		Assert.True(Player.isDrinking);
+		Press("DrinkButtonReleased");
+
+		Assert.True(UI.waterSlider.CurrentValue > water + 0.15f);
+		Assert.False(Player.isDrinking);
+	}
+
+	[Fact]
+	public void AHuntedBodyCanBeCarriedThenEatenAndAMushroomPays()
+	{
+		StartOffline();
+		Enemy guard = Named<Enemy>("ChestGuard");
+		Do("walk ChestGuard");
+		guard.ApplyDamage(1000, -1);
+		Wait(0.5f);
+		Press("PickUpPressed");
+		Player.transform.position += new Vector3(10f, 0f, 0f);
+		Wait(0.5f);
+		Assert.True(Vector3.Distance(guard.transform.position, Player.transform.position) < 3f);
+		Press("DropDownPressed");
+		Wait(0.5f);
+		UI.DepleteHunger();
+		float hunger = UI.hungerSlider.CurrentValue;
+
+		Press("EnemyEatPressed");
+		Wait(3f);
+
+		Assert.True(UI.hungerSlider.CurrentValue > hunger + 0.4f);
+		Assert.False(guard.gameObject.activeSelf);
+		int points = Controller.GetCurrency();
+		Do("walk Mushroom");
+		Press("EatPressed");
+		Wait(3f);
+		Assert.Equal(points + 1000, Controller.GetCurrency());
+		Assert.Null(GameObject.Find("Mushroom"));
+	}
+}
