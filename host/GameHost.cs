@@ -121,6 +121,8 @@ public class GameHost
 				return true;
 			case "addplayer":
 				remotePlayer = PhotonNetwork.AddRemotePlayer(arg1 ?? "Rival");
+				Engine.Run(0.1f);
+				if (remotePlayer != null && PhotonNetwork.room != null && !PhotonNetwork.room.IsOpen) SpawnRemote(remotePlayer);
 				break;
 			case "removeplayer":
 				if (remotePlayer != null) PhotonNetwork.RemoveRemotePlayer(remotePlayer);
@@ -141,6 +143,19 @@ public class GameHost
 		}
 		Engine.Run(0.1f);
 		return true;
+	}
+
+	/// <summary>
+	/// What the other player's own client does when the match starts: its "Player" at the spawn
+	/// point its place among the players' IDs gives, with a new player's look and strength. Here
+	/// it is that player's copy, named after them so that `walk` finds it.
+	/// </summary>
+	static void SpawnRemote(PhotonPlayer remote)
+	{
+		int place = PhotonNetwork.playerList.OrderBy(p => p.ID).ToList().IndexOf(remote);
+		Vector3 at = GameController.SharedController().spawnPoints[place].transform.position + new Vector3(0f, 2f, 0f);
+		GameObject copy = PhotonNetwork.InstantiateAs(remote, "Player", at, Quaternion.identity, 0, new object[] { 0, 0, 325, remote.NickName });
+		if (copy != null) copy.name = remote.NickName;
 	}
 
 	static float Parse(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -31,7 +31,7 @@ public class SurpriseObject : MonoBehaviour
 	public void Collect()
 	{
 		// Guards against a second trigger, so the effect and sound fire only once per object.
-		if (!isCollected) {
+		if (!isCollected && data != null) {
 			isCollected = true;
 			if (GetComponent<MiniMapItemPlacer>()) {
 				GetComponent<MiniMapItemPlacer>().DestroyMiniMapItem();
