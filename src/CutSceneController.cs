@@ -128,7 +128,7 @@ public class CutSceneController : MonoBehaviour {
 		completedCharacters += 1;
 
 		if (completedCharacters == maxCharacters) {
-			
+			ShowSharePopup();
 		} else {
 			// Only the next character is wired up here; the first character never gets
 			// onStartInteraction.
