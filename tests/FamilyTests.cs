@@ -23,6 +23,9 @@ public class FamilyTests : GameTest
 		Assert.True(Controller.IsFamilyFriend(1));
 		Assert.True(Controller.IsFamilyMemberUnlocked(1));
 		Assert.Contains("family member", UI.msgText.text);
+		// The first mate of a family without a cub gives birth to one.
+		WaitUntil(() => Controller.IsCubBorned(), 20f);
+		Assert.True(Controller.IsCubBorned());
 	}
 
 	[Fact]
