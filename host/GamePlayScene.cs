@@ -39,6 +39,7 @@ public static class GamePlayScene
 		gc.spawnPoints = Many(spawnPositions.Length, i => Obj("SpawnPoint" + i, null, spawnPositions[i]).AddComponent<PlayerSpawnPoint>());
 		gc.nearerSpawnPoints = gc.spawnPoints;
 		gc.shadowsLight = Obj("Directional Light", null).AddComponent<Light>();
+		Obj("ShareController", null).AddComponent<ShareController>();
 
 		BuildCamera(gc);
 		BuildGenerator(gc);

@@ -4,6 +4,14 @@ using Xunit;
 /// <summary>Jobs 5, 6 and 17: fighting enemies, being bitten, and bosses.</summary>
 public class EnemyTests : GameTest
 {
+	static void KillEveryBoss()
+	{
+		foreach (Constants.EnemyBossType type in System.Enum.GetValues(typeof(Constants.EnemyBossType))) {
+			Controller.KillBoss(type);
+			Controller.KillSuperBoss(type);
+		}
+	}
+
 	static void AttackUntilDead(Enemy enemy)
 	{
 		for (int i = 0; i < 20 && enemy.State != Constants.EnemyState.kEnemyDead; i++) {
@@ -76,10 +84,7 @@ public class EnemyTests : GameTest
 	public void AGameWhoseLastKillIsAClanIsWon()
 	{
 		StartOffline();
-		foreach (Constants.EnemyBossType type in System.Enum.GetValues(typeof(Constants.EnemyBossType))) {
-			Controller.KillBoss(type);
-			Controller.KillSuperBoss(type);
-		}
+		KillEveryBoss();
 		for (int clan = 2; clan <= 4; clan++) Controller.KillEnemyClan(clan);
 		Enemy chief = Named<Enemy>("ClanChief");
 		Do("walk ClanChief");
@@ -114,10 +119,7 @@ public class EnemyTests : GameTest
 	public void WhenEverythingIsDefeatedGameOverOffersToResetTheBosses()
 	{
 		StartOffline();
-		foreach (Constants.EnemyBossType type in System.Enum.GetValues(typeof(Constants.EnemyBossType))) {
-			Controller.KillBoss(type);
-			Controller.KillSuperBoss(type);
-		}
+		KillEveryBoss();
 		for (int clan = 1; clan <= 4; clan++) Controller.KillEnemyClan(clan);
 		UI.hungerSlider.DecrementSliderValue(1f);
 		Wait(3f);

@@ -76,5 +76,8 @@ public class MenuTests : GameTest
 		Assert.Contains("market://details?id=com.wolf.world.multiplayer", Application.openedUrls);
 		Assert.Contains("https://www.facebook.com/fenvelio/", Application.openedUrls);
 		Assert.True(Logged("Share: Come check out"));
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Press("SharePressed");
+		Assert.False(Logged("Exception"));
 	}
 }
