@@ -46,7 +46,10 @@ public class GameHost
 	public static void Register()
 	{
 		Prefabs.Build();
-		SceneManager.RegisterScene("Splash", () => Obj("Splash", null).AddComponent<Splash>());
+		SceneManager.RegisterScene("Splash", () => {
+			Obj("Splash", null).AddComponent<Splash>();
+			Obj("FBTracker", null).AddComponent<FBTracker>();
+		});
 		SceneManager.RegisterScene("GamePlayScene", GamePlayScene.Build);
 		SceneManager.RegisterScene("MenuScene", GamePlayScene.Build);
 		SceneManager.RegisterScene("ModelViewer", ModelViewerScene.Build);
