@@ -127,12 +127,12 @@ public static class GamePlayScene
 		gc.gameUITransform = game.transform;
 		gc.miniMapUITransform = map.transform;
 
-		BuildMenu(gc, ui, click, menu);
+		Button edit = BuildMenu(gc, ui, click, menu);
 		BuildGame(gc, ui, click, game);
 		BuildMap(gc, map, menu);
 		BuildGameOver(gc, ui, click, canvas);
 		BuildPopups(gc, ui, matchMaker, canvas, menu.transform.Find("StartPanel").gameObject, menu.transform.Find("ResumePanel").gameObject);
-		BuildEditor(gc, click, canvas);
+		BuildEditor(gc, click, canvas, edit);
 
 		FadeInFadeOut fade = Panel("Fade", canvas.transform, false).AddComponent<FadeInFadeOut>();
 		fade.gameObject.AddComponent<Image>();
@@ -143,7 +143,8 @@ public static class GamePlayScene
 		Fill(canvas);
 	}
 
-	static void BuildMenu(GameController gc, UIController ui, GameplayClickHandler click, GameObject menu)
+	/// <summary>The menu; returns its Edit button, which also opens the editor.</summary>
+	static Button BuildMenu(GameController gc, UIController ui, GameplayClickHandler click, GameObject menu)
 	{
 		Transform m = menu.transform;
 		ui.gameTitleText = Label("Title", m);
@@ -170,7 +171,7 @@ public static class GamePlayScene
 		Btn("LikeUs", m, click, "LikeUsPressed");
 		Btn("Share", m, click, "SharePressed");
 		Btn("MoreGames", m, click, "ShowMoreGames");
-		Btn("Edit", m, click, "EditPressed");
+		Button edit = Btn("Edit", m, click, "EditPressed");
 
 		GameObject upgrades = Panel("UpgradesPanel", m);
 		ui.strengthSlider = Bar("StrengthBar", upgrades.transform);
@@ -236,6 +237,7 @@ public static class GamePlayScene
 		Btn("Yes", quit.exitPopup.transform, quit, "YesPressed");
 		Btn("No", quit.exitPopup.transform, quit, "NoPressed");
 		ui.gameQuitButton = Btn("Exit", quit.transform, quit, "ShowPopup");
+		return edit;
 	}
 
 	static void QualityTouched(Toggle toggle, Action pressed)
@@ -408,14 +410,11 @@ public static class GamePlayScene
 	}
 
 	/// <summary>The character editor: the slots, the kinds of option, and a KTToggle per option.</summary>
-	static void BuildEditor(GameController gc, GameplayClickHandler click, GameObject canvas)
+	static void BuildEditor(GameController gc, GameplayClickHandler click, GameObject canvas, Button edit)
 	{
 		GameObject panel = Panel("CharacterEditor", canvas.transform, false);
 		CharacterEditor editor = panel.AddComponent<CharacterEditor>();
 		gc.characterEditor = editor;
-		Button edit = null;
-		foreach (SceneKit.Handler h in handlers)
-			if (h.name == "EditPressed") edit = (Button)h.control;
 		Also(edit, editor.OpenMe);
 		Transform p = panel.transform;
 		editor.characterToggleGroup = Panel("Characters", p).AddComponent<ToggleGroup>();

@@ -435,14 +435,22 @@ namespace UnityEngine
 	/// <summary>Finds and calls the message methods Unity calls by name.</summary>
 	static class Messages
 	{
-		static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+		// By type, then by name: the methods taking no, one and two arguments.
+		static readonly Dictionary<Type, Dictionary<string, MethodInfo[]>> cache = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
 
+		/// <summary>Called every frame for every behaviour, so lookups are kept without building a key.</summary>
 		internal static MethodInfo Find(Type type, string name, int argCount)
 		{
-			string key = type.FullName + ":" + name + ":" + argCount;
-			MethodInfo found;
-			if (cache.TryGetValue(key, out found)) return found;
-			MethodInfo fallback = null;
+			Dictionary<string, MethodInfo[]> byName;
+			if (!cache.TryGetValue(type, out byName)) cache[type] = byName = new Dictionary<string, MethodInfo[]>();
+			MethodInfo[] found;
+			if (!byName.TryGetValue(name, out found)) byName[name] = found = new MethodInfo[] { Lookup(type, name, 0), Lookup(type, name, 1), Lookup(type, name, 2) };
+			return found[argCount];
+		}
+
+		static MethodInfo Lookup(Type type, string name, int argCount)
+		{
+			MethodInfo found = null, fallback = null;
 			for (Type t = type; t != null && found == null; t = t.BaseType) {
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (m.Name != name || m.IsGenericMethod) continue;
@@ -451,9 +459,7 @@ namespace UnityEngine
 					if (n <= 1 && fallback == null) fallback = m;
 				}
 			}
-			if (found == null) found = fallback;
-			cache[key] = found;
-			return found;
+			return found ?? fallback;
 		}
 
 		internal static bool Has(Type type, string name) { return Find(type, name, 0) != null; }
