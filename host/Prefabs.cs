@@ -104,7 +104,7 @@ public static class Prefabs
 		go.tag = "Player";
 		go.layer = playerLayer;
 		Rigidbody body = go.AddComponent<Rigidbody>();
-		body.mass = 30f;
+		body.mass = 40f;
 		body.constraints = RigidbodyConstraints.FreezeRotation;
 		CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
 		capsule.center = new Vector3(0f, 0.5f, 0f);

@@ -53,6 +53,42 @@ public class PlayerTests : GameTest
 	}
 
 	[Fact]
+	public void DoubleRunDoublesTheSpeedWhileTheStaminaDrains()
+	{
+		StartOffline();
+		GameHost.Stick(0f, 1f);
+		Wait(1f);
+		Vector3 a = Player.transform.position;
+		Wait(1f);
+		float run = Vector3.Distance(a, Player.transform.position);
+		float stamina = UI.gameMenuStaminaSlider.fillAmount;
+
+		Press("DoubleRunPressed");
+		a = Player.transform.position;
+		Wait(1f);
+		Assert.Equal(2f * run, Vector3.Distance(a, Player.transform.position), 0);
+		Assert.True(UI.gameMenuStaminaSlider.fillAmount < stamina);
+	}
+
+	[Fact]
+	public void AHighFlyRisesWhileHeldAndSinksSlowlyAfter()
+	{
+		StartOffline();
+		GameHost.Stick(0f, 1f);
+		Wait(0.5f);
+		Press("FlyPressed");
+		Wait(3f);
+		float high = Player.transform.position.y;
+		Assert.True(high > 40f);
+
+		Press("FlyReleased");
+		Wait(1f);
+		Assert.InRange(Player.transform.position.y, 30f, high);
+		Wait(10f);
+		Assert.Equal(0f, Player.transform.position.y, 1);
+	}
+
+	[Fact]
 	public void AnAttackReachesAnEnemyInRangeAndNotOneBeyond()
 	{
 		StartOffline();
