@@ -61,6 +61,22 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void ASpitterHitsFromAfarAndATriggerAreaProvokesItsGroup()
+	{
+		StartOffline();
+		Enemy spitter = Named<Enemy>("Spitter");
+		Player.transform.position = spitter.transform.position + new Vector3(0f, 0f, -25f);
+		Wait(4f);
+		Assert.True(Vector3.Distance(spitter.transform.position, Player.transform.position) > 15f);
+		Assert.True(UI.healthSlider.CurrentValue <= 315);
+
+		Do("walk EnemyTrigger");
+		Wait(0.5f);
+		Assert.NotEqual(Constants.EnemyState.kEnemyIdle, Named<Enemy>("GroupWolf1").State);
+		Assert.NotEqual(Constants.EnemyState.kEnemyIdle, Named<Enemy>("GroupBear").State);
+	}
+
+	[Fact]
 	public void ABossKillIsSavedAlertsActivatesItsTaskAndStaysDead()
 	{
 		StartOffline();
