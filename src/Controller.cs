@@ -1000,7 +1000,7 @@ public static class Controller
 		if(!IsEnemyClanKilled(num)){
 			string key=enemyClanDeathKey+enemyClanDeathKey.GetHashCode()+num+num.GetHashCode();
 			SetValue(key,-1);
-			if(IsGameWon()&&GameController.SharedController()!=null){
+			if(GameController.SharedController()!=null&&IsGameWon()){
 				GameController.SharedController().ShowGameWonAlert();
 			}
 		}
