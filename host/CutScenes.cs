@@ -1,6 +1,5 @@
 using CinemaDirector;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static SceneKit;
@@ -49,14 +48,8 @@ public static class CutScenes
 	static GameObject Stage()
 	{
 		Time.timeScale = 1f;
-		GameObject cam = Obj("Main Camera", null, new Vector3(0f, 6f, -20f));
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
-		cam.AddComponent<AudioListener>();
-		GameObject canvas = Obj("Canvas", null, typeof(RectTransform));
-		canvas.AddComponent<Canvas>();
-		canvas.AddComponent<EventSystem>();
-		return canvas;
+		MainCamera(new Vector3(0f, 6f, -20f));
+		return UICanvas();
 	}
 
 	static void BuildStory()
@@ -148,8 +141,7 @@ public static class CutScenes
 	{
 		GameObject go = Obj(name, null, at);
 		go.transform.LookAt(facing);
-		Box(go, new Vector3(0f, 0.75f, 0f), new Vector3(1f, 1.5f, 2f));
-		Prefabs.Model(go.transform, true, new Vector3(1f, 1.5f, 2f));
+		Prefabs.BoxedModel(go, true);
 		CutSceneCharacter actor = go.AddComponent<CutSceneCharacter>();
 		actor.sceneType = sceneType;
 		actor.animType = animType;
@@ -211,14 +203,6 @@ public static class CutScenes
 		player.CutsceneLabel = Label("CutsceneLabel", p);
 		player.CutsceneStatus = Label("CutsceneStatus", p);
 		Fill(canvas);
-	}
-
-	/// <summary>A button with no listener of the scene's own: the code adds it, and `press` clicks it by name.</summary>
-	static Button Key(string name, Transform parent)
-	{
-		Button b = Widget<Button>(name, parent);
-		b.targetGraphic = b.gameObject.AddComponent<Image>();
-		return b;
 	}
 
 	/// <summary>DirectorCutSceneController with a cutscene per story, embedded in the scene.</summary>

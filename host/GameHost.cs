@@ -63,8 +63,6 @@ public class GameHost
 		Engine.Run(1f);
 	}
 
-	public static void Wait(float seconds) { Engine.Run(seconds); }
-
 	/// <summary>Runs one command line; false when it asks to quit.</summary>
 	public bool Run(string line)
 	{
@@ -246,7 +244,7 @@ public class GameHost
 		output.WriteLine("Texts: " + string.Join(" | ", texts.ToArray()));
 		List<string> buttons = new List<string>();
 		foreach (Handler h in handlers)
-			if (h.name.Length > 0 && h.control != null && h.control.gameObject.activeInHierarchy && h.control.interactable && !buttons.Contains(h.name)) buttons.Add(h.name);
+			if (h.name.Length > 0 && h.Live && !buttons.Contains(h.name)) buttons.Add(h.name);
 		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
 			if (b.IsInteractable() && !handlers.Exists(h => h.control == b)) buttons.Add(b.name);
 		output.WriteLine("Buttons: " + string.Join(", ", buttons.ToArray()));

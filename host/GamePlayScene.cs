@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static SceneKit;
 
@@ -51,10 +50,7 @@ public static class GamePlayScene
 
 	static void BuildCamera(GameController gc)
 	{
-		GameObject cam = Obj("Main Camera", null, new Vector3(0f, 10f, -20f));
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
-		cam.AddComponent<AudioListener>();
+		GameObject cam = MainCamera(new Vector3(0f, 10f, -20f));
 		KTCamera kt = cam.AddComponent<KTCamera>();
 		kt.speed = 5f;
 		kt.startingLocalPos = new Vector3(0f, 8f, -16f);
@@ -106,9 +102,7 @@ public static class GamePlayScene
 
 	static void BuildUI(GameController gc, GameplayClickHandler click, PhotonMatchMaker matchMaker)
 	{
-		GameObject canvas = Obj("Canvas", null, typeof(RectTransform));
-		canvas.AddComponent<Canvas>();
-		canvas.AddComponent<EventSystem>();
+		GameObject canvas = UICanvas();
 		gc.tutorialController.mainCanvasTransform = canvas.transform;
 		GameObject defaultUI = Panel("DefaultUI", canvas.transform);
 		gc.defaultUI = defaultUI;
@@ -217,9 +211,9 @@ public static class GamePlayScene
 		quality.highToggle = Tgl("High", quality.transform, qualityGroup);
 		quality.mediumToggle = Tgl("Medium", quality.transform, qualityGroup);
 		quality.lowToggle = Tgl("Low", quality.transform, qualityGroup);
-		QualityTouched(quality.highToggle, quality.HighPressed);
-		QualityTouched(quality.mediumToggle, quality.MediumPressed);
-		QualityTouched(quality.lowToggle, quality.LowPressed);
+		WhenOn(quality.highToggle, quality.HighPressed);
+		WhenOn(quality.mediumToggle, quality.MediumPressed);
+		WhenOn(quality.lowToggle, quality.LowPressed);
 		ui.qualityButton = quality;
 
 		ScoringController scoring = Panel("Scoring", m).AddComponent<ScoringController>();
@@ -240,7 +234,8 @@ public static class GamePlayScene
 		return edit;
 	}
 
-	static void QualityTouched(Toggle toggle, Action pressed)
+	/// <summary>Calls pressed when the toggle is switched on.</summary>
+	static void WhenOn(Toggle toggle, Action pressed)
 	{
 		toggle.onValueChanged.AddListener(isOn => { if (isOn) pressed(); });
 	}
@@ -426,13 +421,13 @@ public static class GamePlayScene
 			Tgl("offspring", editor.characterToggleGroup.transform, editor.characterToggleGroup)
 		};
 		foreach (Toggle t in editor.characterToggleGroup.GetComponentsInChildren<Toggle>(true))
-			t.onValueChanged.AddListener(isOn => { if (isOn) editor.OnCharacterTogglePressed(); });
+			WhenOn(t, editor.OnCharacterTogglePressed);
 		editor.typeToggleGroup = Panel("Types", p).AddComponent<ToggleGroup>();
 		Toggle texture = Tgl("TextureType", editor.typeToggleGroup.transform, editor.typeToggleGroup, true);
 		Toggle tatoo = Tgl("TatooType", editor.typeToggleGroup.transform, editor.typeToggleGroup);
 		Toggle call = Tgl("CallType", editor.typeToggleGroup.transform, editor.typeToggleGroup);
 		foreach (Toggle t in new Toggle[] { texture, tatoo, call })
-			t.onValueChanged.AddListener(isOn => { if (isOn) editor.OnTypeTogglePressed(); });
+			WhenOn(t, editor.OnTypeTogglePressed);
 		ToggleGroup options = Panel("Options", p).AddComponent<ToggleGroup>();
 		editor.optionToggles = Many(8, i => Option("Option" + i, options));
 		editor.textureButtonsSprites = Many(6, i => Sprite("texture" + i));

@@ -8,10 +8,8 @@ public static class ModelViewerScene
 {
 	public static void Build()
 	{
-		GameObject cam = Obj("Main Camera", null, new Vector3(0f, 2f, -6f));
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
+		MainCamera(new Vector3(0f, 2f, -6f));
 		GUIController gui = Obj("GUI", null).AddComponent<GUIController>();
-		gui.ListaPrefInst = Many(10, i => Prefabs.viewerModels[i]);
+		gui.ListaPrefInst = Prefabs.viewerModels;
 	}
 }

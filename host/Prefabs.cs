@@ -15,7 +15,7 @@ public static class Prefabs
 	public static FamilyMember family;
 	public static GameObject cub;
 	public static MagicBall fireball, iceball;
-	public static GameObject spitEffect, explosion, mapGraphic, tutorialView;
+	public static GameObject spitEffect, mapGraphic, tutorialView;
 	public static bl_IconItem mapIcon;
 	public static Nymph pointsNymph;
 	public static SurpriseObject surpriseBox;
@@ -41,21 +41,19 @@ public static class Prefabs
 			fireball = Ball("Fireball");
 			iceball = Ball("Iceball");
 			spitEffect = Asset(SpitEffect());
-			explosion = Asset(Obj("Explosion", null));
-			explosion.AddComponent<DestroyObject>().DestroyTime = 1f;
 			tutorialView = Asset(TutorialViewPrefab());
-			player = Asset(Player().gameObject).GetComponent<KTPlayer>();
-			prey = Asset(NewEnemy("Rabbit", Constants.EnemyType.kEnemyRabbit, false, 40, 0, 50, false).gameObject).GetComponent<Enemy>();
-			wolf = Asset(NewEnemy("Wolf", Constants.EnemyType.kEnemyWolf, true, 100, 8, 150, false).gameObject).GetComponent<Enemy>();
-			bear = Asset(NewEnemy("Bear", Constants.EnemyType.kEnemyBear, true, 250, 15, 300, false).gameObject).GetComponent<Enemy>();
-			spider = Asset(NewEnemy("Spider", Constants.EnemyType.kEnemySpider, true, 80, 6, 120, false).gameObject).GetComponent<Enemy>();
-			giant = Asset(NewEnemy("Giant", Constants.EnemyType.kEnemyBear, true, 600, 25, 800, true).gameObject).GetComponent<Enemy>();
-			onlineEnemy = Asset(NewEnemy("OnlineWolf", Constants.EnemyType.kEnemyWolf, true, 100, 8, 150, true).gameObject).GetComponent<Enemy>();
+			player = Asset(Player());
+			prey = Asset(NewEnemy("Rabbit", Constants.EnemyType.kEnemyRabbit, false, 40, 0, 50, false));
+			wolf = Asset(NewEnemy("Wolf", Constants.EnemyType.kEnemyWolf, true, 100, 8, 150, false));
+			bear = Asset(NewEnemy("Bear", Constants.EnemyType.kEnemyBear, true, 250, 15, 300, false));
+			spider = Asset(NewEnemy("Spider", Constants.EnemyType.kEnemySpider, true, 80, 6, 120, false));
+			giant = Asset(NewEnemy("Giant", Constants.EnemyType.kEnemyBear, true, 600, 25, 800, true));
+			onlineEnemy = Asset(NewEnemy("OnlineWolf", Constants.EnemyType.kEnemyWolf, true, 100, 8, 150, true));
 			giant.transform.localScale = Vector3.one * 2f;
-			family = Asset(Family().gameObject).GetComponent<FamilyMember>();
+			family = Asset(Family());
 			cub = Asset(Cub());
-			pointsNymph = Asset(NewNymph("PointsNymph", PickUpType.kPoints).gameObject).GetComponent<Nymph>();
-			surpriseBox = Asset(SurpriseBox("SurpriseBox").gameObject).GetComponent<SurpriseObject>();
+			pointsNymph = Asset(NewNymph("PointsNymph", PickUpType.kPoints));
+			surpriseBox = Asset(SurpriseBox("SurpriseBox"));
 			viewerModels = Many(10, i => {
 				GameObject model = Obj("Modello" + (i + 1), null);
 				Model(model.transform, false, Vector3.one);
@@ -71,6 +69,36 @@ public static class Prefabs
 	{
 		Engine.MakeAsset(go);
 		return go;
+	}
+
+	static T Asset<T>(T component) where T : Component
+	{
+		Engine.MakeAsset(component.gameObject);
+		return component;
+	}
+
+	/// <summary>An animal's box collider and its model of the same size.</summary>
+	public static GameObject BoxedModel(GameObject go, bool withPlayerModel)
+	{
+		Box(go, new Vector3(0f, 0.75f, 0f), new Vector3(1f, 1.5f, 2f));
+		return Model(go.transform, withPlayerModel, new Vector3(1f, 1.5f, 2f));
+	}
+
+	/// <summary>A walking animal's body: a rigidbody that does not tip over, its box and its model.</summary>
+	static GameObject Body(GameObject go, bool withPlayerModel)
+	{
+		Rigidbody body = go.AddComponent<Rigidbody>();
+		body.mass = 30f;
+		body.constraints = RigidbodyConstraints.FreezeRotation;
+		return BoxedModel(go, withPlayerModel);
+	}
+
+	public static MiniMapItemPlacer MapItem(GameObject go, string icon)
+	{
+		MiniMapItemPlacer placer = go.AddComponent<MiniMapItemPlacer>();
+		placer.miniMapGraphicPrefab = mapGraphic;
+		placer.miniMapIcon = Sprite(icon);
+		return placer;
 	}
 
 	/// <summary>A model: the object with the Animator, its clips, and a renderer with two materials.</summary>
@@ -178,11 +206,7 @@ public static class Prefabs
 		GameObject go = Obj(name, null);
 		go.tag = "Enemy";
 		go.layer = online ? onlineEnemyLayer : enemyLayer;
-		Rigidbody body = go.AddComponent<Rigidbody>();
-		body.mass = 30f;
-		body.constraints = RigidbodyConstraints.FreezeRotation;
-		Box(go, new Vector3(0f, 0.75f, 0f), new Vector3(1f, 1.5f, 2f));
-		GameObject model = Model(go.transform, false, new Vector3(1f, 1.5f, 2f));
+		GameObject model = Body(go, false);
 		model.GetComponent<Animator>().AddParameter("Swim", AnimatorControllerParameterType.Trigger);
 		Enemy e = go.AddComponent<Enemy>();
 		e.type = type;
@@ -242,11 +266,7 @@ public static class Prefabs
 		GameObject go = Obj("FamilyMember", null);
 		go.tag = "Family";
 		go.layer = LayerMask.NameToLayer("Family");
-		Rigidbody body = go.AddComponent<Rigidbody>();
-		body.mass = 30f;
-		body.constraints = RigidbodyConstraints.FreezeRotation;
-		Box(go, new Vector3(0f, 0.75f, 0f), new Vector3(1f, 1.5f, 2f));
-		GameObject model = Model(go.transform, true, new Vector3(1f, 1.5f, 2f));
+		GameObject model = Body(go, true);
 		model.GetComponent<Animator>().AddClip("Sit", 1f, null, true);
 		FamilyMember fm = go.AddComponent<FamilyMember>();
 		fm.model = model;
@@ -276,9 +296,7 @@ public static class Prefabs
 		n.pickUpType = type;
 		n.pickingObj = Obj("Petals", go.transform);
 		n.guardingEnemies = new Enemy[0];
-		MiniMapItemPlacer placer = go.AddComponent<MiniMapItemPlacer>();
-		placer.miniMapGraphicPrefab = mapGraphic;
-		placer.miniMapIcon = Sprite("nymph");
+		MapItem(go, "nymph");
 		return n;
 	}
 
@@ -287,9 +305,7 @@ public static class Prefabs
 		GameObject go = Obj(name, null);
 		go.tag = "SurpriseObject";
 		Box(go, Vector3.zero, Vector3.one, true);
-		MiniMapItemPlacer placer = go.AddComponent<MiniMapItemPlacer>();
-		placer.miniMapGraphicPrefab = mapGraphic;
-		placer.miniMapIcon = Sprite("surprise");
+		MapItem(go, "surprise");
 		go.AddComponent<ParticleSystem>();
 		return go.AddComponent<SurpriseObject>();
 	}

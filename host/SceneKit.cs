@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
@@ -18,6 +19,9 @@ public static class SceneKit
 		public Selectable control;
 		public string group;
 		public Action<string> call;
+
+		/// <summary>Its control is on screen and can be pressed.</summary>
+		public bool Live { get { return control != null && control.gameObject.activeInHierarchy && control.interactable; } }
 	}
 
 	public static readonly List<Handler> handlers = new List<Handler>();
@@ -34,6 +38,25 @@ public static class SceneKit
 		GameObject go = Obj(name, parent, components);
 		go.transform.position = position;
 		return go;
+	}
+
+	/// <summary>The scene's main camera, which also hears.</summary>
+	public static GameObject MainCamera(Vector3 position)
+	{
+		GameObject cam = Obj("Main Camera", null, position);
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		cam.AddComponent<AudioListener>();
+		return cam;
+	}
+
+	/// <summary>The canvas with its event system.</summary>
+	public static GameObject UICanvas()
+	{
+		GameObject canvas = Obj("Canvas", null, typeof(RectTransform));
+		canvas.AddComponent<Canvas>();
+		canvas.AddComponent<EventSystem>();
+		return canvas;
 	}
 
 	public static GameObject Panel(string name, Transform parent, bool active = true)
@@ -74,11 +97,18 @@ public static class SceneKit
 		return bar.gameObject.AddComponent<KTSlider>();
 	}
 
-	/// <summary>A button that calls target's method of that name, with the argument the press gives.</summary>
-	public static Button Btn(string name, Transform parent, MonoBehaviour target, string method, string fixedArg = null)
+	/// <summary>A button with no listener of the scene's own: the code adds it, and `press` clicks it by name.</summary>
+	public static Button Key(string name, Transform parent)
 	{
 		Button b = Widget<Button>(name, parent);
 		b.targetGraphic = b.gameObject.AddComponent<Image>();
+		return b;
+	}
+
+	/// <summary>A button that calls target's method of that name, with the argument the press gives.</summary>
+	public static Button Btn(string name, Transform parent, MonoBehaviour target, string method, string fixedArg = null)
+	{
+		Button b = Key(name, parent);
 		On(b, target, method, fixedArg);
 		return b;
 	}
@@ -86,8 +116,7 @@ public static class SceneKit
 	/// <summary>A button held down: one handler when pressed, another when released.</summary>
 	public static Button Hold(string name, Transform parent, MonoBehaviour target, string down, string up)
 	{
-		Button b = Widget<Button>(name, parent);
-		b.targetGraphic = b.gameObject.AddComponent<Image>();
+		Button b = Key(name, parent);
 		On(b, target, down, null, "down");
 		On(b, target, up, null, "up");
 		return b;
@@ -130,8 +159,7 @@ public static class SceneKit
 	public static bool Press(string name, string arg)
 	{
 		handlers.RemoveAll(h => h.control == null);
-		Handler found = handlers.Find(h => string.Equals(h.name, name, StringComparison.OrdinalIgnoreCase)
-			&& h.control.gameObject.activeInHierarchy && h.control.interactable);
+		Handler found = handlers.Find(h => string.Equals(h.name, name, StringComparison.OrdinalIgnoreCase) && h.Live);
 		if (found != null) {
 			foreach (Handler h in handlers.ToArray())
 				if (h.control == found.control && h.group == found.group) {

@@ -32,7 +32,7 @@ public static class World
 		Sphere(mushroom, 2f, true);
 		mushroom.AddComponent<Mushroom>();
 		Bonfire(new Vector3(0f, 0f, 120f));
-		Task task = NewTask("Task", new Vector3(-30f, 0f, 120f), 1, -1);
+		Task task = NewTask("Task", new Vector3(-30f, 0f, 120f), 1);
 		task.taskText = "Found the old den";
 		Boss(new Vector3(250f, 0f, 250f));
 		ClanBoss(new Vector3(-250f, 0f, 250f));
@@ -68,20 +68,19 @@ public static class World
 		trigger.type = Constants.EnemyTriggerType.kEnemyTriggerSmall;
 	}
 
-	static MiniMapItemPlacer MapItem(GameObject go, string icon)
+	/// <summary>A thing the player collects by touching it: its trigger box, tagged for the player's touch.</summary>
+	static GameObject Touchable(string name, string tag, Vector3 at)
 	{
-		MiniMapItemPlacer placer = go.AddComponent<MiniMapItemPlacer>();
-		placer.miniMapGraphicPrefab = Prefabs.mapGraphic;
-		placer.miniMapIcon = Sprite(icon);
-		return placer;
+		GameObject go = Obj(name, null, at);
+		go.tag = tag;
+		Box(go, Vector3.zero, Vector3.one * 2f, true);
+		return go;
 	}
 
 	static void Book(Vector3 at)
 	{
-		GameObject go = Obj("Book", null, at);
-		go.tag = "Book";
-		Box(go, Vector3.zero, Vector3.one * 2f, true);
-		MapItem(go, "book");
+		GameObject go = Touchable("Book", "Book", at);
+		Prefabs.MapItem(go, "book");
 		Book book = go.AddComponent<Book>();
 		book.type = BookType.kBlack;
 		book.enemies = new Enemy[0];
@@ -89,9 +88,7 @@ public static class World
 
 	static void ChestWithGuard(Vector3 at)
 	{
-		GameObject go = Obj("Chest", null, at);
-		go.tag = "Chest";
-		Box(go, Vector3.zero, Vector3.one * 2f, true);
+		GameObject go = Touchable("Chest", "Chest", at);
 		Chest chest = go.AddComponent<Chest>();
 		chest.type = ChestType.kWood;
 		chest.miniMapGraphicPrefab = Prefabs.mapGraphic;
@@ -103,9 +100,7 @@ public static class World
 
 	static void GemWithGuard(Vector3 at)
 	{
-		GameObject go = Obj("Gem", null, at);
-		go.tag = "Gem";
-		Box(go, Vector3.zero, Vector3.one * 2f, true);
+		GameObject go = Touchable("Gem", "Gem", at);
 		Gem gem = go.AddComponent<Gem>();
 		gem.type = GemType.kRed;
 		gem.miniMapGraphicPrefab = Prefabs.mapGraphic;
@@ -117,10 +112,8 @@ public static class World
 
 	static void Ingredient(Vector3 at)
 	{
-		GameObject go = Obj("Ingredient", null, at);
-		go.tag = "OtherMagicItem";
-		Box(go, Vector3.zero, Vector3.one * 2f, true);
-		MapItem(go, "ingredient");
+		GameObject go = Touchable("Ingredient", "OtherMagicItem", at);
+		Prefabs.MapItem(go, "ingredient");
 		OtherMagicItem item = go.AddComponent<OtherMagicItem>();
 		item.type = OtherMagicItemType.kCauldronBlue;
 		item.guardingEnemies = new Enemy[0];
@@ -140,13 +133,13 @@ public static class World
 		fire.bonFireLoopClip = Clip("BonfireLoop", 5f);
 	}
 
-	static Task NewTask(string name, Vector3 at, int taskNumber, int miniTaskNumber)
+	static Task NewTask(string name, Vector3 at, int taskNumber)
 	{
 		GameObject go = Obj(name, null, at);
 		Box(go, Vector3.zero, Vector3.one * 3f, true);
 		Task task = go.AddComponent<Task>();
 		task.taskNumber = taskNumber;
-		task.miniTaskNumber = miniTaskNumber;
+		task.miniTaskNumber = -1;
 		task.particleEffect = Obj("Sparkles", go.transform);
 		task.hideGameObjectOnCompletion = true;
 		return task;
@@ -164,12 +157,12 @@ public static class World
 		eb.bossType = Constants.EnemyBossType.kBossSpider;
 		eb.bossCategory = Constants.BossCategory.kBossNormal;
 		eb.myCompleteGroup = group;
-		Task task = NewTask("BossTask", at + new Vector3(0f, 0f, -10f), 2, -1);
+		Task task = NewTask("BossTask", at + new Vector3(0f, 0f, -10f), 2);
 		task.taskText = "The Spider Boss is gone";
 		task.gameObject.SetActive(false);
 		eb.task = task;
 		boss.gameObject.AddComponent<EnemyAttackNotification>().message = "The Spider Boss attacks!";
-		MapItem(boss.gameObject, "map_red").CreateMiniMapItem();
+		Prefabs.MapItem(boss.gameObject, "map_red").CreateMiniMapItem();
 	}
 
 	static void ClanBoss(Vector3 at)
@@ -180,11 +173,11 @@ public static class World
 		EnemyClanBoss clan = chief.gameObject.AddComponent<EnemyClanBoss>();
 		clan.enemyClanNumber = 1;
 		clan.myCompleteGroup = group;
-		Task task = NewTask("ClanTask", at + new Vector3(0f, 0f, -10f), 3, -1);
+		Task task = NewTask("ClanTask", at + new Vector3(0f, 0f, -10f), 3);
 		task.taskText = "The clan is broken";
 		task.gameObject.SetActive(false);
 		clan.task = task;
-		MapItem(chief.gameObject, "map_black").CreateMiniMapItem();
+		Prefabs.MapItem(chief.gameObject, "map_black").CreateMiniMapItem();
 	}
 
 	/// <summary>A ranged enemy on guard: the player entering its ground makes it spit at him.</summary>
