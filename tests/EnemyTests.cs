@@ -12,14 +12,6 @@ public class EnemyTests : GameTest
 		}
 	}
 
-	static void AttackUntilDead(Enemy enemy)
-	{
-		for (int i = 0; i < 20 && enemy.State != Constants.EnemyState.kEnemyDead; i++) {
-			Assert.True(SceneKit.Press("AttackClicked", null));
-			Wait(0.5f);
-		}
-	}
-
 	[Fact]
 	public void AnAttackedEnemyLosesHealthDiesAndPaysPointsAndExperience()
 	{

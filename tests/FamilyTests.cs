@@ -4,11 +4,6 @@ using Xunit;
 /// <summary>Job 16: the family joins, helps in a fight, and has a cub.</summary>
 public class FamilyTests : GameTest
 {
-	static void WaitUntil(System.Func<bool> condition, float seconds)
-	{
-		for (float t = 0f; t < seconds && !condition(); t += 0.25f) Wait(0.25f);
-	}
-
 	[Fact]
 	public void AWildMemberWalksToThePlayerJoinsAndIsSavedAsAFriend()
 	{

@@ -75,7 +75,7 @@ public abstract class GameTest : IDisposable
 		Press("OnOfflineGamePressed");
 		Wait(1f);
 		if (GameObject.Find("Okay")) Press("Okay");
-		for (int i = 0; i < 100 && !Player.IsCameraRotationComplete; i++) Wait(0.1f);
+		WaitUntil(() => Player.IsCameraRotationComplete, 10f, 0.1f);
 		Assert.True(Player.IsCameraRotationComplete);
 	}
 
@@ -96,6 +96,20 @@ public abstract class GameTest : IDisposable
 	}
 
 	protected static void Wait(float seconds) { Engine.Run(seconds); }
+
+	protected static void WaitUntil(Func<bool> condition, float seconds, float step = 0.25f)
+	{
+		for (float t = 0f; t < seconds && !condition(); t += step) Wait(step);
+	}
+
+	/// <summary>Attacks, a swing every pause, until the enemy is dead (twenty swings at most).</summary>
+	protected static void AttackUntilDead(Enemy enemy, float pause = 0.5f)
+	{
+		for (int i = 0; i < 20 && enemy.State != Constants.EnemyState.kEnemyDead; i++) {
+			Assert.True(SceneKit.Press("AttackClicked", null));
+			Wait(pause);
+		}
+	}
 
 	protected static void Earn(int points)
 	{

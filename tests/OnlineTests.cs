@@ -84,10 +84,7 @@ public class OnlineTests : GameTest
 		StartMatch();
 		Enemy wolf = Object.FindObjectsOfType<Enemy>().First(e => e.name == "OnlineWolf(Clone)");
 		Player.transform.position = wolf.transform.position - Vector3.forward;
-		for (int i = 0; i < 20 && wolf.State != Constants.EnemyState.kEnemyDead; i++) {
-			Press("AttackClicked");
-			Wait(0.5f);
-		}
+		AttackUntilDead(wolf, 0.6f);
 		Assert.Equal("Score: " + wolf.rewardValue, UI.scoreText.text);
 		Assert.False(Logged("Exception"), "the box the wolf spawned at is touched without a fault");
 

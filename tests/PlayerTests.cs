@@ -4,9 +4,9 @@ using Xunit;
 /// <summary>Jobs 2 to 4 and 11: the offline start, moving, jumping, attacking and the spells.</summary>
 public class PlayerTests : GameTest
 {
-	static Enemy Prey(float distanceAhead)
+	static Enemy Ahead(Enemy prefab, float distanceAhead)
 	{
-		Enemy e = Object.Instantiate(Prefabs.prey, Player.transform.TransformPoint(new Vector3(0f, 0f, distanceAhead)), Quaternion.identity);
+		Enemy e = Object.Instantiate(prefab, Player.transform.TransformPoint(new Vector3(0f, 0f, distanceAhead)), Quaternion.identity);
 		e.isControllable = false;
 		return e;
 	}
@@ -92,7 +92,7 @@ public class PlayerTests : GameTest
 	public void AnAttackReachesAnEnemyInRangeAndNotOneBeyond()
 	{
 		StartOffline();
-		Enemy near = Prey(3f), far = Prey(8f);
+		Enemy near = Ahead(Prefabs.prey, 3f), far = Ahead(Prefabs.prey, 8f);
 		Wait(0.1f);
 
 		Press("AttackClicked");
@@ -110,8 +110,7 @@ public class PlayerTests : GameTest
 		Controller.UpdateIceBalls(1);
 		Controller.UpdateLightenings(1);
 		UI.UpdateGameUI();
-		Enemy target = Object.Instantiate(Prefabs.wolf, Player.transform.TransformPoint(new Vector3(0f, 0f, 12f)), Quaternion.identity);
-		target.isControllable = false;
+		Enemy target = Ahead(Prefabs.wolf, 12f);
 		Wait(0.1f);
 
 		Press("InvincibilityPressed");
