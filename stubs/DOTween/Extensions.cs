@@ -23,12 +23,6 @@ namespace DG.Tweening
 			return t;
 		}
 
-		public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
-		{
-			if (t != null && !t.isSequenced) t.loopType = loopType;
-			return t.SetLoops(loops);
-		}
-
 		public static T SetDelay<T>(this T t, float delay) where T : Tween
 		{
 			if (t != null && !t.isSequenced) t.delay = delay;

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's tween types (DG.Tweening: Tween, Tweener, Sequence, Ease, LoopType,
+// Stand-in for DOTween's tween types (DG.Tweening: Tween, Tweener, Sequence, Ease,
 // TweenCallback; DG.Tweening.Core.DOSetter): a tween is rendered at a time along its loops, with its
 // ease; a Sequence renders the tweens appended to it on its own timeline. DOTween.cs runs them.
 using System;
@@ -17,8 +17,6 @@ namespace DG.Tweening
 	/// <summary>Linear, and OutQuad, DOTween's default ease for tweens (sequences default to Linear).</summary>
 	public enum Ease { Linear = 1, OutQuad = 6 }
 
-	public enum LoopType { Restart = 0, Yoyo = 1 }
-
 	public abstract class Tween
 	{
 		internal object target;
@@ -27,7 +25,6 @@ namespace DG.Tweening
 		internal float elapsedDelay;
 		internal float elapsed;
 		internal int loops = 1;
-		internal LoopType loopType = LoopType.Restart;
 		internal Ease easeType;
 		internal bool isIndependentUpdate;
 		internal TweenCallback onComplete;
@@ -58,7 +55,6 @@ namespace DG.Tweening
 				cycle = (int)(time / duration);
 				position = time - cycle * duration;
 			}
-			if (loopType == LoopType.Yoyo && cycle % 2 == 1) position = duration - position;
 			Render(cycle, position);
 			return complete;
 		}
@@ -144,17 +140,13 @@ namespace DG.Tweening
 		{
 			float p = duration > 0f ? Evaluate(easeType, position / duration) * duration : position;
 			if (cycle != renderedCycle) {
-				bool wasForward = loopType == LoopType.Restart || renderedCycle % 2 == 0;
-				Advance(renderedPosition, wasForward ? duration : 0f);
-				renderedPosition = wasForward ? duration : 0f;
-				if (loopType == LoopType.Restart) {
-					for (int i = items.Count - 1; i >= 0; i--) {
-						if (!items[i].tween.startupDone) continue;
-						items[i].tween.Goto(0f);
-						items[i].done = false;
-					}
-					renderedPosition = 0f;
+				Advance(renderedPosition, duration);
+				for (int i = items.Count - 1; i >= 0; i--) {
+					if (!items[i].tween.startupDone) continue;
+					items[i].tween.Goto(0f);
+					items[i].done = false;
 				}
+				renderedPosition = 0f;
 				renderedCycle = cycle;
 			}
 			Advance(renderedPosition, p);
