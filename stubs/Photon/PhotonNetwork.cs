@@ -164,7 +164,7 @@ public static class PhotonNetwork
 			Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room. Current connectionStateDetailed: " + state);
 			return null;
 		}
-		return DoInstantiate(prefabName, position, rotation, data, localPlayer.ID, localPlayer);
+		return DoInstantiate(prefabName, position, rotation, data, localPlayer.ID);
 	}
 
 	/// <summary>An object of the room rather than of a player (owner 0), controlled by the master client.</summary>
@@ -178,11 +178,11 @@ public static class PhotonNetwork
 			Debug.LogError("Failed to InstantiateSceneObject prefab: " + prefabName + ". Client is not the MasterClient in this room.");
 			return null;
 		}
-		return DoInstantiate(prefabName, position, rotation, data, 0, localPlayer);
+		return DoInstantiate(prefabName, position, rotation, data, 0);
 	}
 
 	/// <summary>Loads the prefab, clones it with its views set up before Awake runs, then sends OnPhotonInstantiate.</summary>
-	static GameObject DoInstantiate(string prefabName, Vector3 position, Quaternion rotation, object[] data, int ownerId, PhotonPlayer sender)
+	static GameObject DoInstantiate(string prefabName, Vector3 position, Quaternion rotation, object[] data, int ownerId)
 	{
 		GameObject prefab = Resources.Load(prefabName, typeof(GameObject)) as GameObject;
 		if (prefab == null) {
@@ -199,7 +199,7 @@ public static class PhotonNetwork
 			foreach (PhotonView view in go.GetComponentsInChildren<PhotonView>(true))
 				view.Setup(AllocateViewId(ownerId), ownerId, data, go);
 		});
-		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(sender, ServerTimestamp, go.GetComponent<PhotonView>()), SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(), SendMessageOptions.DontRequireReceiver);
 		return go;
 	}
 
@@ -258,7 +258,7 @@ public static class PhotonNetwork
 			Debug.LogError("Illegal view ID:" + view.viewID + " method: " + methodName + " GO:" + view.gameObject.name);
 			return;
 		}
-		PhotonMessageInfo info = new PhotonMessageInfo(localPlayer, ServerTimestamp, view);
+		PhotonMessageInfo info = new PhotonMessageInfo();
 		switch (target) {
 		case PhotonTargets.All:
 		case PhotonTargets.AllBuffered:
@@ -357,7 +357,7 @@ public static class PhotonNetwork
 			Debug.LogError("InstantiateAs(" + owner + ", " + prefabName + ") failed: not a remote player of the local player's room.");
 			return null;
 		}
-		return DoInstantiate(prefabName, position, rotation, data, owner.ID, owner);
+		return DoInstantiate(prefabName, position, rotation, data, owner.ID);
 	}
 
 	/// <summary>Back to no connection: forgets rooms, players, views and pending answers.</summary>
@@ -391,8 +391,6 @@ public static class PhotonNetwork
 		r.masterClientId = lowest;
 		return true;
 	}
-
-	static int ServerTimestamp { get { return (int)(Time.realtimeSinceStartup * 1000f); } }
 
 	static void Answer(Action answer)
 	{
@@ -429,7 +427,7 @@ public static class PhotonNetwork
 		serializeTimer = 0f;
 		foreach (PhotonView view in new List<PhotonView>(views.Values))
 			if (view != null && view.gameObject.activeInHierarchy && view.isMine)
-				view.SerializeView(new PhotonMessageInfo(localPlayer, ServerTimestamp, view));
+				view.SerializeView(new PhotonMessageInfo());
 	}
 }
 

@@ -2,7 +2,6 @@
 // Every copy of a networked object lives in this process, so an RPC runs on the local copy only, and
 // serialization writes for nobody to read.
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -12,51 +11,18 @@ public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffer
 
 public struct PhotonMessageInfo
 {
-	readonly int timeInt;
-	public readonly PhotonPlayer sender;
-	public readonly PhotonView photonView;
-
-	public PhotonMessageInfo(PhotonPlayer player, int timestamp, PhotonView view)
-	{
-		sender = player;
-		timeInt = timestamp;
-		photonView = view;
-	}
-
-	/// <summary>Server time of the message in seconds.</summary>
-	public double timestamp { get { return (uint)timeInt / 1000.0; } }
 }
 
 public class PhotonStream
 {
-	readonly bool write;
-	readonly List<object> data;
-	int readIndex;
+	public bool isWriting { get { return true; } }
 
-	public PhotonStream(bool write, object[] incomingData)
-	{
-		this.write = write;
-		data = incomingData == null ? new List<object>() : new List<object>(incomingData);
-	}
-
-	public bool isWriting { get { return write; } }
-
-	public void SendNext(object obj)
-	{
-		if (!write) {
-			Debug.LogError("Error: you cannot write/send to a stream that is being read!");
-			return;
-		}
-		data.Add(obj);
-	}
+	public void SendNext(object obj) { }
 
 	public object ReceiveNext()
 	{
-		if (write) {
-			Debug.LogError("Error: you cannot read this stream that you are writing!");
-			return null;
-		}
-		return data[readIndex++];
+		Debug.LogError("Error: you cannot read this stream that you are writing!");
+		return null;
 	}
 }
 
@@ -142,7 +108,7 @@ public class PhotonView : Photon.MonoBehaviour
 	/// <summary>Runs OnPhotonSerializeView of this object's components with a writing stream; nobody here reads it.</summary>
 	internal void SerializeView(PhotonMessageInfo info)
 	{
-		PhotonStream stream = new PhotonStream(true, null);
+		PhotonStream stream = new PhotonStream();
 		object[] args = { stream, info };
 		foreach (UnityEngine.MonoBehaviour mb in GetComponents<UnityEngine.MonoBehaviour>()) {
 			MethodInfo m = Messages.Find(mb.GetType(), "OnPhotonSerializeView", 2);
