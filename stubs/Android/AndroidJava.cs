@@ -13,8 +13,6 @@ namespace UnityEngine
 
 		protected static string Describe(object[] args) { return string.Join(", ", args.Select(a => a == null ? "null" : a.ToString()).ToArray()); }
 
-		public void Call(string methodName, params object[] args) { Debug.Log("Android: " + className + "." + methodName + "(" + Describe(args) + ")"); }
-
 		public void CallStatic(string methodName, params object[] args) { Debug.Log("Android: " + className + "." + methodName + "(" + Describe(args) + ")"); }
 
 		public T CallStatic<T>(string methodName, params object[] args)
