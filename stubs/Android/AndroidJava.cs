@@ -18,12 +18,18 @@ namespace UnityEngine
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
 			CallStatic(methodName, args);
-			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + methodName) : default(T);
+			return Result<T>(methodName);
 		}
 
 		public T GetStatic<T>(string fieldName)
 		{
-			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + fieldName) : default(T);
+			return Result<T>(fieldName);
+		}
+
+		/// <summary>No value, except a stand-in object named after the member when an AndroidJavaObject is asked for.</summary>
+		T Result<T>(string memberName)
+		{
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + memberName) : default(T);
 		}
 
 		public void Dispose() { }
