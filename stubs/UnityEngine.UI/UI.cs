@@ -6,22 +6,9 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
-	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
 	public class Canvas : Behaviour
 	{
-		public RenderMode renderMode;
-		public Camera worldCamera;
-		public int sortingOrder;
 		public float scaleFactor = 1f;
-	}
-
-	public class CanvasGroup : Behaviour
-	{
-		public float alpha = 1f;
-		public bool interactable = true;
-		public bool blocksRaycasts = true;
 	}
 }
 
@@ -30,18 +17,6 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public Material material;
-		public bool raycastTarget = true;
-
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
-		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-		{
-			color = new Color(color.r, color.g, color.b, alpha);
-		}
-
-		public void SetNativeSize() { }
 	}
 
 	public class MaskableGraphic : Graphic { }
@@ -49,24 +24,13 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		public string text = string.Empty;
-		public Font font;
 		public int fontSize = 14;
-		public TextAnchor alignment;
 		public bool resizeTextForBestFit;
 	}
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-		public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
-
 		public Sprite sprite;
-		public Sprite overrideSprite;
-		public Type type;
-		public FillMethod fillMethod;
-		public int fillOrigin;
-		public bool fillClockwise = true;
-		public bool preserveAspect;
 		[SerializeField] float m_FillAmount = 1f;
 
 		public float fillAmount {
@@ -75,20 +39,12 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class RawImage : MaskableGraphic
-	{
-		public Texture texture;
-	}
-
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable = true;
 		public Graphic targetGraphic;
 
-		public Image image { get { return targetGraphic as Image; } }
-
 		public bool IsInteractable() { return interactable && isActiveAndEnabled; }
-		public virtual void Select() { }
 	}
 
 	public class Button : Selectable, IPointerClickHandler
@@ -128,16 +84,16 @@ namespace UnityEngine.UI
 
 		public bool isOn {
 			get { return m_IsOn; }
-			set { Set(value, true); }
+			set { Set(value); }
 		}
 
-		internal void Set(bool value, bool notify)
+		internal void Set(bool value)
 		{
 			if (m_IsOn == value) return;
 			m_IsOn = value;
 			if (m_Group != null && m_IsOn) m_Group.NotifyToggleOn(this);
 			if (graphic != null) graphic.gameObject.SetActive(m_IsOn);
-			if (notify) onValueChanged.Invoke(m_IsOn);
+			onValueChanged.Invoke(m_IsOn);
 		}
 
 		/// <summary>A touch: flips the toggle, except that the last one on in a group that keeps one stays on.</summary>
@@ -165,8 +121,6 @@ namespace UnityEngine.UI
 		}
 
 		public IEnumerable<Toggle> ActiveToggles() { return toggles.FindAll(t => t.isOn && t.isActiveAndEnabled); }
-		public bool AnyTogglesOn() { return toggles.Exists(t => t.isOn); }
-		public void SetAllTogglesOff() { foreach (Toggle t in toggles.ToArray()) t.isOn = false; }
 	}
 
 	public class Slider : Selectable
@@ -188,11 +142,6 @@ namespace UnityEngine.UI
 				m_Value = v;
 				onValueChanged.Invoke(v);
 			}
-		}
-
-		public float normalizedValue {
-			get { return Mathf.InverseLerp(minValue, maxValue, m_Value); }
-			set { this.value = Mathf.Lerp(minValue, maxValue, value); }
 		}
 	}
 
