@@ -17,22 +17,14 @@ namespace UnityEngine.EventSystems
 	public class BaseEventData
 	{
 		public BaseEventData(EventSystem eventSystem) { }
-		public bool used { get; private set; }
-		public void Use() { used = true; }
 	}
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
 		public Vector2 position;
-		public Vector2 delta;
 		public Vector2 pressPosition;
-		public int pointerId;
-		public int clickCount = 1;
-		public InputButton button;
 	}
 
 	public interface IEventSystemHandler { }
