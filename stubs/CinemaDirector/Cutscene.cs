@@ -9,7 +9,7 @@ namespace CinemaDirector
 {
 	public class Cutscene : MonoBehaviour
 	{
-		public enum CutsceneState { Inactive, Playing, PreviewPlaying, Scrubbing, Paused }
+		public enum CutsceneState { Inactive, Playing }
 
 		[SerializeField] float duration = 30f;
 		public int cutSceneIndex;

@@ -3,7 +3,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum ItemEffect { None = 0, Pulsing = 1, Fade = 2 }
+public enum ItemEffect { None = 0 }
 
 public class bl_MiniMap : MonoBehaviour
 {

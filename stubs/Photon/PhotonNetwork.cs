@@ -261,20 +261,14 @@ public static class PhotonNetwork
 		PhotonMessageInfo info = new PhotonMessageInfo();
 		switch (target) {
 		case PhotonTargets.All:
-		case PhotonTargets.AllBuffered:
 			view.ExecuteRpc(methodName, parameters, info);
 			break;
-		case PhotonTargets.MasterClient:
-			if (isMasterClient) view.ExecuteRpc(methodName, parameters, info);
-			break;
 		case PhotonTargets.AllViaServer:
-		case PhotonTargets.AllBufferedViaServer:
 			Room sentIn = currentRoom;
 			Answer(() => {
 				if (view != null && currentRoom == sentIn) view.ExecuteRpc(methodName, parameters, info);
 			});
 			break;
-		// Others and OthersBuffered reach only the remote players, who have no copy in this process.
 		}
 	}
 

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class PunRPC : Attribute { }
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, AllViaServer }
 
 public struct PhotonMessageInfo
 {
