@@ -70,18 +70,21 @@ public static class PhotonNetwork
 
 	public static bool JoinLobby()
 	{
-		if (state != State.ConnectedToMaster && state != State.JoinedLobby) return false;
+		if (!onMasterServer) return false;
 		Answer(() => {
-			if (state != State.ConnectedToMaster && state != State.JoinedLobby) return;
+			if (!onMasterServer) return;
 			state = State.JoinedLobby;
 			SendMonoMessage("OnJoinedLobby", null);
 		});
 		return true;
 	}
 
+	/// <summary>Connected to the master server, in its lobby or not: where matchmaking requests go.</summary>
+	static bool onMasterServer { get { return state == State.ConnectedToMaster || state == State.JoinedLobby; } }
+
 	static bool OnMaster(string operation)
 	{
-		if (state == State.ConnectedToMaster || state == State.JoinedLobby) return true;
+		if (onMasterServer) return true;
 		if (currentRoom != null) Debug.LogError(operation + " failed. Client is on GameServer (must be Master Server for matchmaking) and ready. Leave the room first.");
 		else Debug.LogError(operation + " failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
 		return false;
@@ -111,8 +114,8 @@ public static class PhotonNetwork
 		State before = state;
 		state = State.Joining;
 		Answer(() => {
-			string name = string.IsNullOrEmpty(roomName) ? Guid.NewGuid().ToString() : roomName;
-			if (rooms.Exists(r => r.Name == name)) {
+			string name = NewRoomName(roomName);
+			if (RoomNameTaken(name)) {
 				state = before;
 				SendMonoMessage("OnPhotonCreateRoomFailed", new object[] { (short)32766, "A game with the specified id already exist." });
 				return;
@@ -125,6 +128,11 @@ public static class PhotonNetwork
 		});
 		return true;
 	}
+
+	/// <summary>The name asked for, or a new GUID when none is given, as the server names a room.</summary>
+	static string NewRoomName(string roomName) { return string.IsNullOrEmpty(roomName) ? Guid.NewGuid().ToString() : roomName; }
+
+	static bool RoomNameTaken(string name) { return rooms.Exists(r => r.Name == name); }
 
 	static void Enter(Room r)
 	{
@@ -332,8 +340,8 @@ public static class PhotonNetwork
 	/// <summary>A room that remote players have made, open for JoinRandomRoom; the first of them is master.</summary>
 	public static Room CreateRemoteRoom(string roomName, int maxPlayers, params string[] nickNames)
 	{
-		string name = string.IsNullOrEmpty(roomName) ? Guid.NewGuid().ToString() : roomName;
-		if (nickNames == null || nickNames.Length == 0 || rooms.Exists(r => r.Name == name)) {
+		string name = NewRoomName(roomName);
+		if (nickNames == null || nickNames.Length == 0 || RoomNameTaken(name)) {
 			Debug.LogError("CreateRemoteRoom(" + name + ") failed: a room needs a player and a name not taken.");
 			return null;
 		}
