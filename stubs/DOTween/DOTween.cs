@@ -51,11 +51,17 @@ namespace DG.Tweening
 		/// <summary>Takes a tween out of the update list, as Append does when it nests one in a sequence.</summary>
 		internal static void Remove(Tween t) { tweens.Remove(t); }
 
+		/// <summary>Ends a tween: it is no longer active or updated.</summary>
+		static void Drop(Tween t)
+		{
+			t.active = false;
+			tweens.Remove(t);
+		}
+
 		internal static void Kill(Tween t, bool complete)
 		{
 			if (!t.active || t.isSequenced) return;
-			t.active = false;
-			tweens.Remove(t);
+			Drop(t);
 			if (complete) {
 				if (t.loops >= 0) t.Goto(t.FullDuration);
 				t.FireComplete();
@@ -78,8 +84,7 @@ namespace DG.Tweening
 			foreach (Tween t in tweens.ToArray()) {
 				if (!t.active) continue;
 				if (t.TargetDestroyed()) {
-					t.active = false;
-					tweens.Remove(t);
+					Drop(t);
 					continue;
 				}
 				float dt = t.isIndependentUpdate ? unscaledDeltaTime : deltaTime;
@@ -93,13 +98,11 @@ namespace DG.Tweening
 				bool complete;
 				try { complete = t.Goto(t.elapsed); } catch (Exception e) {
 					Debug.LogException(e);
-					t.active = false;
-					tweens.Remove(t);
+					Drop(t);
 					continue;
 				}
 				if (complete && t.active) {
-					t.active = false;
-					tweens.Remove(t);
+					Drop(t);
 					t.FireComplete();
 				}
 			}
