@@ -24,10 +24,11 @@ namespace EnergyBarToolkit
 	{
 		public Color spriteBarColor = Color.green;
 		public Image barImage;
+		EnergyBar bar;
 
 		void Update()
 		{
-			EnergyBar bar = GetComponent<EnergyBar>();
+			if (bar == null) bar = GetComponent<EnergyBar>();
 			if (barImage == null || bar == null) return;
 			barImage.fillAmount = bar.ValueF;
 			barImage.color = spriteBarColor;

@@ -6,12 +6,13 @@ using UnityEngine.UI;
 public class UIProgressBar : MonoBehaviour
 {
 	[SerializeField] float m_FillAmount = 1f;
+	Image image;
 
 	public float fillAmount {
 		get { return m_FillAmount; }
 		set {
 			m_FillAmount = Mathf.Clamp01(value);
-			Image image = GetComponent<Image>();
+			if (image == null) image = GetComponent<Image>();
 			if (image != null) image.fillAmount = m_FillAmount;
 		}
 	}
