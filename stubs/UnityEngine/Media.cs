@@ -21,11 +21,8 @@ namespace UnityEngine
 		public float length { get; internal set; }
 		public float normalizedTime { get; internal set; }
 		public bool loop { get; internal set; }
-		public int shortNameHash { get { return stateName == null ? 0 : stateName.GetHashCode(); } }
-		public bool IsName(string name) { return name == stateName; }
 	}
 
-	public class RuntimeAnimatorController : Object { }
 	public class Avatar : Object { }
 
 	/// <summary>A clip the scene gives a trigger or state: its length and the event raised when it ends.</summary>
@@ -41,8 +38,6 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
-		public bool applyRootMotion;
-		public RuntimeAnimatorController runtimeAnimatorController;
 		public List<AnimatorClip> clips = new List<AnimatorClip>();
 		[SerializeField] List<string> parameterNames = new List<string>();
 		[SerializeField] List<AnimatorControllerParameterType> parameterTypes = new List<AnimatorControllerParameterType>();
@@ -76,21 +71,16 @@ namespace UnityEngine
 		/// <summary>The triggers set so far, oldest first; tests and the host read them.</summary>
 		public IList<string> triggers { get { return triggerLog.AsReadOnly(); } }
 
-		public string currentState { get { return current != null ? current.state : "Idle"; } }
-
 		public void SetTrigger(string name)
 		{
 			triggerLog.Add(name);
 			Play(name);
 		}
 
-		public void ResetTrigger(string name) { }
 		public void SetBool(string name, bool value) { values[name] = value ? 1f : 0f; }
 		public bool GetBool(string name) { float v; return values.TryGetValue(name, out v) && v != 0f; }
 		public void SetFloat(string name, float value) { values[name] = value; }
 		public float GetFloat(string name) { float v; return values.TryGetValue(name, out v) ? v : 0f; }
-		public void SetInteger(string name, int value) { values[name] = value; }
-		public int GetInteger(string name) { return (int)GetFloat(name); }
 
 		public void Play(string stateName) { Play(stateName, 0, 0f); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
@@ -101,8 +91,6 @@ namespace UnityEngine
 			current = clip ?? new AnimatorClip { state = stateName, length = 1f, loop = true };
 			currentTime = normalizedTime * current.length;
 		}
-
-		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
@@ -150,7 +138,6 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
@@ -182,7 +169,6 @@ namespace UnityEngine
 
 		public void Stop() { foreach (AnimationState s in states.Values) s.enabled = false; }
 		public void Sample() { }
-		public bool IsPlaying(string name) { AnimationState s; return states.TryGetValue(name, out s) && s.enabled; }
 		public IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
 
 		internal override bool HasEngineUpdate { get { return true; } }
@@ -200,8 +186,6 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length = 1f;
-		public int samples;
-		public int frequency = 44100;
 
 		public static AudioClip Create(string name, float length)
 		{
@@ -229,7 +213,6 @@ namespace UnityEngine
 		public bool mute;
 		public bool playOnAwake = true;
 		public float spatialBlend;
-		public float minDistance = 1f;
 		public float maxDistance = 500f;
 		public AudioRolloffMode rolloffMode;
 		public float time;
@@ -250,12 +233,10 @@ namespace UnityEngine
 		}
 
 		public void Play(ulong delay) { Play(); }
-		public void PlayDelayed(float delay) { Play(); }
 		public void PlayOneShot(AudioClip oneShot) { }
 		public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
 		public void Stop() { playing = false; time = 0f; }
 		public void Pause() { playing = false; }
-		public void UnPause() { if (clip != null) playing = true; }
 
 		internal override bool HasEngineUpdate { get { return true; } }
 

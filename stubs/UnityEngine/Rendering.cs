@@ -20,7 +20,6 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public byte[] EncodeToPNG() { return new byte[0]; }
 		public byte[] EncodeToJPG() { return new byte[0]; }
 		public void Apply() { }
 	}
@@ -52,10 +51,6 @@ namespace UnityEngine
 			name = source.name;
 		}
 
-		public void SetColor(string name, Color value) { color = value; }
-		public Color GetColor(string name) { return color; }
-		public void SetTexture(string name, Texture value) { mainTexture = value; }
-		public Texture GetTexture(string name) { return mainTexture; }
 		public void SetFloat(string name, float value) { }
 	}
 
@@ -65,7 +60,6 @@ namespace UnityEngine
 		[SerializeField] bool m_Enabled = true;
 		public Material[] sharedMaterials = new Material[0];
 		public Vector3 boundsSize = Vector3.one;
-		public bool receiveShadows = true;
 		bool visible;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
@@ -126,7 +120,6 @@ namespace UnityEngine
 		bool playing;
 
 		public bool isPlaying { get { return playing; } }
-		public bool isStopped { get { return !playing; } }
 
 		void Awake() { if (playOnAwake) playing = true; }
 
@@ -136,7 +129,6 @@ namespace UnityEngine
 		public void Stop(bool withChildren) { playing = false; }
 		public void Pause() { playing = false; }
 		public void Clear() { }
-		public void Emit(int count) { }
 	}
 
 	public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
@@ -146,12 +138,9 @@ namespace UnityEngine
 	{
 		public LightShadows shadows;
 		public LightType type = LightType.Directional;
-		public float intensity = 1f;
 		public float range = 10f;
 		public Color color = Color.white;
 	}
-
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Camera : Behaviour
 	{
@@ -160,15 +149,9 @@ namespace UnityEngine
 		public float farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float depth;
-		public int cullingMask = -1;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = Color.black;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		/// <summary>The first enabled camera tagged MainCamera on an active object.</summary>
 		public static Camera main {
@@ -203,27 +186,6 @@ namespace UnityEngine
 			return new Vector3(0.5f + local.x / (d * tan * aspect) * 0.5f, 0.5f + local.y / (d * tan) * 0.5f, z);
 		}
 
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 v = WorldToViewportPoint(position);
-			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-		}
-
-		public Vector3 ViewportToWorldPoint(Vector3 p)
-		{
-			float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			Vector3 local = new Vector3((p.x - 0.5f) * 2f * p.z * tan * aspect, (p.y - 0.5f) * 2f * p.z * tan, p.z);
-			return transform.position + transform.rotation * local;
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z)); }
-
-		public Ray ScreenPointToRay(Vector3 p)
-		{
-			Vector3 far = ScreenToWorldPoint(new Vector3(p.x, p.y, 1f));
-			return new Ray(transform.position, far - transform.position);
-		}
-
 		/// <summary>Whether any part of the bounds lies in front of the camera, inside its view and clip range.</summary>
 		internal bool Sees(Bounds b)
 		{
@@ -235,11 +197,6 @@ namespace UnityEngine
 			}
 			return false;
 		}
-	}
-
-	public class GUIStyle
-	{
-		public int fontSize;
 	}
 
 	/// <summary>Immediate-mode GUI: Button answers true once for a click the host queued for that label.</summary>

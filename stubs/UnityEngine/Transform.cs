@@ -94,8 +94,6 @@ namespace UnityEngine
 
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 TransformDirection(float x, float y, float z) { return rotation * new Vector3(x, y, z); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 
@@ -172,12 +170,6 @@ namespace UnityEngine
 			Engine.ActivationChanged(gameObject, wasActive);
 		}
 
-		public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-		{
-			this.position = position;
-			this.rotation = rotation;
-		}
-
 		public Transform root {
 			get {
 				Transform t = this;
@@ -214,8 +206,6 @@ namespace UnityEngine
 
 		List<Transform> Siblings { get { return parentTransform != null ? parentTransform.children : Engine.Roots; } }
 
-		public int GetSiblingIndex() { return Siblings.IndexOf(this); }
-
 		public void SetSiblingIndex(int index)
 		{
 			List<Transform> s = Siblings;
@@ -223,21 +213,13 @@ namespace UnityEngine
 			s.Insert(Mathf.Clamp(index, 0, s.Count), this);
 		}
 
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void SetAsLastSibling() { SetSiblingIndex(Siblings.Count); }
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray()) c.SetParent(null, true);
-		}
 
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 
 	public class RectTransform : Transform
 	{
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta = new Vector2(100f, 100f);
 		public Vector2 offsetMin;
@@ -254,13 +236,5 @@ namespace UnityEngine
 		}
 
 		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
-
-		public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-		{
-			if (axis == Axis.Horizontal) sizeDelta = new Vector2(size, sizeDelta.y);
-			else sizeDelta = new Vector2(sizeDelta.x, size);
-		}
-
-		public enum Axis { Horizontal = 0, Vertical = 1 }
 	}
 }
