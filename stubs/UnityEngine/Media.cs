@@ -83,7 +83,6 @@ namespace UnityEngine
 		public float GetFloat(string name) { float v; return values.TryGetValue(name, out v) ? v : 0f; }
 
 		public void Play(string stateName) { Play(stateName, 0, 0f); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
 
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
@@ -114,12 +113,6 @@ namespace UnityEngine
 
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
 
-	public class AnimationClip : Object
-	{
-		public float length = 1f;
-		public WrapMode wrapMode = WrapMode.Once;
-	}
-
 	public class AnimationState
 	{
 		public string name;
@@ -137,14 +130,7 @@ namespace UnityEngine
 
 	public class Animation : Behaviour, IEnumerable
 	{
-		public AnimationClip clip;
-		public WrapMode wrapMode;
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			states[newName] = new AnimationState { name = newName, length = clip.length, wrapMode = clip.wrapMode };
-		}
 
 		public AnimationState this[string name] {
 			get {
@@ -153,10 +139,6 @@ namespace UnityEngine
 				return s;
 			}
 		}
-
-		public bool isPlaying { get { foreach (AnimationState s in states.Values) if (s.enabled) return true; return false; } }
-
-		public bool Play() { return clip != null && Play(clip.name); }
 
 		public bool Play(string animation)
 		{
@@ -167,7 +149,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void Stop() { foreach (AnimationState s in states.Values) s.enabled = false; }
 		public void Sample() { }
 		public IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
 
@@ -197,11 +178,7 @@ namespace UnityEngine
 
 	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
 
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
-	}
+	public class AudioListener : Behaviour { }
 
 	/// <summary>Plays nothing aloud: a played clip counts as playing for its length, unless it loops.</summary>
 	public class AudioSource : Behaviour
@@ -232,11 +209,8 @@ namespace UnityEngine
 			time = 0f;
 		}
 
-		public void Play(ulong delay) { Play(); }
 		public void PlayOneShot(AudioClip oneShot) { }
-		public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
 		public void Stop() { playing = false; time = 0f; }
-		public void Pause() { playing = false; }
 
 		internal override bool HasEngineUpdate { get { return true; } }
 

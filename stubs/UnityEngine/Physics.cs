@@ -39,7 +39,6 @@ namespace UnityEngine
 		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public struct ContactPoint
@@ -53,21 +52,16 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
 		public Vector3 relativeVelocity { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; }
 	}
 
-	public class PhysicMaterial : Object { }
-
 	public class Collider : Component
 	{
 		[SerializeField] bool m_Enabled = true;
 		public bool isTrigger;
-		public PhysicMaterial material;
-		public PhysicMaterial sharedMaterial;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
@@ -131,10 +125,6 @@ namespace UnityEngine
 		{
 			return (bounds.ClosestPoint(center) - center).sqrMagnitude <= radius * radius;
 		}
-
-		public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
-
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return RaycastShape(ray, maxDistance, out hitInfo); }
 	}
 
 	public class BoxCollider : Collider
@@ -209,12 +199,8 @@ namespace UnityEngine
 
 	public class ControllerColliderHit
 	{
-		public CharacterController controller { get; internal set; }
 		public Collider collider { get; internal set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
 		public Vector3 moveDirection { get; internal set; }
 	}
 
@@ -253,9 +239,6 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints;
 		Vector3 force;
 
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
 		internal override void Attach(GameObject go)
 		{
 			base.Attach(go);
@@ -265,7 +248,6 @@ namespace UnityEngine
 		internal override void OnEngineDestroy() { Physics.bodies.Remove(this); }
 
 		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
 
 		public void AddForce(Vector3 f, ForceMode mode)
 		{
@@ -378,18 +360,6 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(ray, out hit, maxDistance, layerMask);
 		}
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)

@@ -21,7 +21,6 @@ namespace UnityEngine
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public byte[] EncodeToJPG() { return new byte[0]; }
-		public void Apply() { }
 	}
 
 	public class Sprite : Object
@@ -40,18 +39,9 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Shader shader;
-		public Color color = Color.white;
 		public Texture mainTexture;
 
 		public Material(Shader shader) { this.shader = shader; }
-
-		public Material(Material source)
-		{
-			shader = source.shader; color = source.color; mainTexture = source.mainTexture;
-			name = source.name;
-		}
-
-		public void SetFloat(string name, float value) { }
 	}
 
 	public class Renderer : Component
@@ -61,9 +51,6 @@ namespace UnityEngine
 		public Material[] sharedMaterials = new Material[0];
 		public Vector3 boundsSize = Vector3.one;
 		bool visible;
-
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isVisible { get { return visible; } }
 
 		internal override void Attach(GameObject go)
 		{
@@ -80,8 +67,6 @@ namespace UnityEngine
 				sharedMaterials[0] = value;
 			}
 		}
-
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 
 		public Material[] materials {
 			get { return sharedMaterials; }
@@ -108,38 +93,18 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
-	public class MeshFilter : Component { public Mesh mesh; public Mesh sharedMesh; }
+	public class SkinnedMeshRenderer : Renderer { }
 
 	public class ParticleSystem : Component
 	{
 		public bool playOnAwake = true;
-		public bool loop = true;
-		public float duration = 1f;
-		bool playing;
-
-		public bool isPlaying { get { return playing; } }
-
-		void Awake() { if (playOnAwake) playing = true; }
-
-		public void Play() { playing = true; }
-		public void Play(bool withChildren) { playing = true; }
-		public void Stop() { playing = false; }
-		public void Stop(bool withChildren) { playing = false; }
-		public void Pause() { playing = false; }
-		public void Clear() { }
 	}
 
 	public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
-	public enum LightType { Spot = 0, Directional = 1, Point = 2 }
 
 	public class Light : Behaviour
 	{
 		public LightShadows shadows;
-		public LightType type = LightType.Directional;
-		public float range = 10f;
-		public Color color = Color.white;
 	}
 
 	public class Camera : Behaviour
@@ -149,7 +114,6 @@ namespace UnityEngine
 		public float farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
@@ -228,6 +192,5 @@ namespace UnityEngine
 		}
 
 		public static void Box(Rect position, string text) { drawn.Add(text); }
-		public static void Label(Rect position, string text) { drawn.Add(text); }
 	}
 }
