@@ -327,12 +327,13 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static bool RaycastAll(Ray ray, float maxDistance, int layerMask, Collider ignore, out RaycastHit hitInfo)
+		/// <summary>The nearest hit among the colliders Hits lets through, leaving out ignore (null leaves out none).</summary>
+		static bool NearestHit(Ray ray, float maxDistance, int layerMask, QueryTriggerInteraction q, Collider ignore, out RaycastHit hitInfo)
 		{
 			hitInfo = new RaycastHit();
 			bool found = false;
 			foreach (Collider c in colliders.ToArray()) {
-				if (c == ignore || !Hits(c, layerMask, QueryTriggerInteraction.Ignore)) continue;
+				if (c == ignore || !Hits(c, layerMask, q)) continue;
 				RaycastHit h;
 				if (c.RaycastShape(ray, maxDistance, out h) && (!found || h.distance < hitInfo.distance)) {
 					hitInfo = h;
@@ -342,19 +343,15 @@ namespace UnityEngine
 			return found;
 		}
 
+		internal static bool RaycastAll(Ray ray, float maxDistance, int layerMask, Collider ignore, out RaycastHit hitInfo)
+		{
+			return NearestHit(ray, maxDistance, layerMask, QueryTriggerInteraction.Ignore, ignore, out hitInfo);
+		}
+
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{
-			hitInfo = new RaycastHit();
-			bool found = false;
-			foreach (Collider c in colliders.ToArray()) {
-				if (!Hits(c, layerMask, queryTriggerInteraction)) continue;
-				RaycastHit h;
-				if (c.RaycastShape(ray, maxDistance, out h) && (!found || h.distance < hitInfo.distance)) {
-					hitInfo = h;
-					found = true;
-				}
-			}
-			return found;
+			// With ignore null, c == ignore holds only for a destroyed collider, which Hits turns away anyway.
+			return NearestHit(ray, maxDistance, layerMask, queryTriggerInteraction, null, out hitInfo);
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
