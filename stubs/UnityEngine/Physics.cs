@@ -75,15 +75,8 @@ namespace UnityEngine
 
 		internal bool Live { get { return !destroyed && m_Enabled && gameObject != null && gameObject.activeInHierarchy; } }
 
-		public Rigidbody attachedRigidbody {
-			get {
-				for (Transform t = transform; t != null; t = t.parent) {
-					Rigidbody rb = t.gameObject.GetComponent<Rigidbody>();
-					if (rb != null) return rb;
-				}
-				return null;
-			}
-		}
+		// As transform is null without a live owner, so is this; else the walk up is GetComponentInParent's.
+		public Rigidbody attachedRigidbody { get { return gameObject != null ? gameObject.GetComponentInParent<Rigidbody>() : null; } }
 
 		/// <summary>World axis-aligned bounds of the local box the collider covers.</summary>
 		public Bounds bounds { get { return BoundsOf(LocalBox()); } }
