@@ -48,14 +48,7 @@ namespace UnityEngine
 
 		public bool activeSelf { get { return activeSelfState; } }
 
-		public bool activeInHierarchy {
-			get {
-				if (destroyed || isAsset) return false;
-				for (Transform t = transformComponent; t != null; t = t.parent)
-					if (!t.gameObject.activeSelfState) return false;
-				return true;
-			}
-		}
+		public bool activeInHierarchy { get { return !destroyed && !isAsset && ActiveInHierarchyIgnoringAsset; } }
 
 		internal bool ActiveInHierarchyIgnoringAsset {
 			get {
