@@ -160,7 +160,13 @@ namespace UnityEngine
 		{
 			if (ReferenceEquals(obj, null) || obj.destroyed) return;
 			if (t > 0f) delayedDestroy.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
-			else if (!pendingDestroy.Contains(obj)) pendingDestroy.Add(obj);
+			else QueueDestroy(obj);
+		}
+
+		/// <summary>Queues an object for the end-of-frame destruction, once.</summary>
+		static void QueueDestroy(Object obj)
+		{
+			if (!pendingDestroy.Contains(obj)) pendingDestroy.Add(obj);
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -389,7 +395,7 @@ namespace UnityEngine
 		{
 			for (int i = delayedDestroy.Count - 1; i >= 0; i--)
 				if (delayedDestroy[i].Key <= Time.time) {
-					if (!pendingDestroy.Contains(delayedDestroy[i].Value)) pendingDestroy.Add(delayedDestroy[i].Value);
+					QueueDestroy(delayedDestroy[i].Value);
 					delayedDestroy.RemoveAt(i);
 				}
 			FlushDestroys();
