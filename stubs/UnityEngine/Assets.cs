@@ -15,7 +15,7 @@ namespace UnityEngine
 		/// <summary>Registers an asset under its Resources path; a GameObject becomes a prefab.</summary>
 		public static void Register(string path, Object asset)
 		{
-			GameObject go = asset as GameObject ?? (asset is Component ? ((Component)asset).gameObject : null);
+			GameObject go = Object.GameObjectOf(asset);
 			if (go != null) Engine.MakeAsset(go);
 			registry[path] = asset;
 		}
@@ -25,7 +25,7 @@ namespace UnityEngine
 			Object asset;
 			if (!registry.TryGetValue(path, out asset)) return null;
 			if (systemTypeInstance.IsInstanceOfType(asset)) return asset;
-			GameObject go = asset as GameObject ?? (asset is Component ? ((Component)asset).gameObject : null);
+			GameObject go = Object.GameObjectOf(asset);
 			if (go != null) {
 				if (systemTypeInstance == typeof(GameObject)) return go;
 				return go.GetComponent(systemTypeInstance);

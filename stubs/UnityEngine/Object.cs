@@ -52,9 +52,12 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DestroyObject(Object obj) { Engine.Destroy(obj, 0f); }
 
+		/// <summary>The GameObject itself, or a component's GameObject; null for anything else.</summary>
+		internal static GameObject GameObjectOf(Object o) { return o as GameObject ?? (o is Component ? ((Component)o).gameObject : null); }
+
 		public static void DontDestroyOnLoad(Object target)
 		{
-			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
+			GameObject go = GameObjectOf(target);
 			if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
 		}
 
