@@ -384,10 +384,12 @@ namespace UnityEngine
 		static void CallAll(string message)
 		{
 			foreach (MonoBehaviour mb in behaviours.ToArray()) {
-				if (mb.destroyed || !mb.isActiveAndEnabled || !Messages.Has(mb.GetType(), message)) continue;
+				if (mb.destroyed || !mb.isActiveAndEnabled) continue;
+				Messages.Receiver r = Messages.FindReceiver(mb.GetType(), message, 0);
+				if (r == null) continue;
 				LifeState s;
 				if (!states.TryGetValue(mb, out s) || !s.started) continue;
-				Messages.Call(mb, message);
+				Messages.Invoke(mb, r, null);
 			}
 		}
 
@@ -441,17 +443,34 @@ namespace UnityEngine
 	/// <summary>Finds and calls the message methods Unity calls by name.</summary>
 	static class Messages
 	{
+		/// <summary>A message method as found, with its parameter count read once, so a call needs no GetParameters.</summary>
+		internal sealed class Receiver
+		{
+			internal readonly MethodInfo method;
+			internal readonly int parameterCount;
+
+			Receiver(MethodInfo method) { this.method = method; parameterCount = method.GetParameters().Length; }
+
+			internal static Receiver Of(MethodInfo method) { return method != null ? new Receiver(method) : null; }
+		}
+
 		// By type, then by name: the methods taking no, one and two arguments.
-		static readonly Dictionary<Type, Dictionary<string, MethodInfo[]>> cache = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
+		static readonly Dictionary<Type, Dictionary<string, Receiver[]>> cache = new Dictionary<Type, Dictionary<string, Receiver[]>>();
 
 		/// <summary>Called every frame for every behaviour, so lookups are kept without building a key.</summary>
+		internal static Receiver FindReceiver(Type type, string name, int argCount)
+		{
+			Dictionary<string, Receiver[]> byName;
+			if (!cache.TryGetValue(type, out byName)) cache[type] = byName = new Dictionary<string, Receiver[]>();
+			Receiver[] found;
+			if (!byName.TryGetValue(name, out found)) byName[name] = found = new Receiver[] { Receiver.Of(Lookup(type, name, 0)), Receiver.Of(Lookup(type, name, 1)), Receiver.Of(Lookup(type, name, 2)) };
+			return found[argCount];
+		}
+
 		internal static MethodInfo Find(Type type, string name, int argCount)
 		{
-			Dictionary<string, MethodInfo[]> byName;
-			if (!cache.TryGetValue(type, out byName)) cache[type] = byName = new Dictionary<string, MethodInfo[]>();
-			MethodInfo[] found;
-			if (!byName.TryGetValue(name, out found)) byName[name] = found = new MethodInfo[] { Lookup(type, name, 0), Lookup(type, name, 1), Lookup(type, name, 2) };
-			return found[argCount];
+			Receiver r = FindReceiver(type, name, argCount);
+			return r != null ? r.method : null;
 		}
 
 		static MethodInfo Lookup(Type type, string name, int argCount)
@@ -468,16 +487,20 @@ namespace UnityEngine
 			return found ?? fallback;
 		}
 
-		internal static bool Has(Type type, string name) { return Find(type, name, 0) != null; }
-
 		internal static object Call(Component c, string name) { return Call(c, name, null, false); }
 
 		internal static object Call(Component c, string name, object arg, bool hasArg)
 		{
-			MethodInfo m = Find(c.GetType(), name, hasArg ? 1 : 0);
-			if (m == null) return null;
+			Receiver r = FindReceiver(c.GetType(), name, hasArg ? 1 : 0);
+			if (r == null) return null;
+			return Invoke(c, r, arg);
+		}
+
+		/// <summary>Calls a found message method, passing arg when it takes a parameter; what it throws is logged.</summary>
+		internal static object Invoke(Component c, Receiver r, object arg)
+		{
 			try {
-				return m.Invoke(c, m.GetParameters().Length == 0 ? null : new object[] { arg });
+				return r.method.Invoke(c, r.parameterCount == 0 ? null : new object[] { arg });
 			} catch (TargetInvocationException e) {
 				Debug.LogException(e.InnerException ?? e);
 			} catch (ArgumentException e) {
@@ -491,9 +514,10 @@ namespace UnityEngine
 			bool received = false;
 			foreach (Component c in go.components.ToArray()) {
 				if (c.destroyed || !(c is MonoBehaviour)) continue;
-				if (Find(c.GetType(), name, arg == null ? 0 : 1) == null) continue;
+				Receiver r = FindReceiver(c.GetType(), name, arg == null ? 0 : 1);
+				if (r == null) continue;
 				received = true;
-				Call(c, name, arg, arg != null);
+				Invoke(c, r, arg);
 			}
 			return received;
 		}
