@@ -17,7 +17,6 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo
 	{
-		internal string stateName;
 		public float length { get; internal set; }
 		public float normalizedTime { get; internal set; }
 		public bool loop { get; internal set; }
@@ -94,7 +93,7 @@ namespace UnityEngine
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			AnimatorClip c = current ?? new AnimatorClip { state = "Idle", length = 1f, loop = true };
-			return new AnimatorStateInfo { stateName = c.state, length = c.length, loop = c.loop, normalizedTime = c.length > 0f ? currentTime / c.length : 1f };
+			return new AnimatorStateInfo { length = c.length, loop = c.loop, normalizedTime = c.length > 0f ? currentTime / c.length : 1f };
 		}
 
 		internal override bool HasEngineUpdate { get { return true; } }

@@ -47,7 +47,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		static readonly List<Renderer> all = new List<Renderer>();
-		[SerializeField] bool m_Enabled = true;
 		public Material[] sharedMaterials = new Material[0];
 		public Vector3 boundsSize = Vector3.one;
 		bool visible;
@@ -82,7 +81,7 @@ namespace UnityEngine
 			foreach (Renderer r in all.ToArray()) {
 				if (r.destroyed) continue;
 				bool now = false;
-				if (r.m_Enabled && r.gameObject.activeInHierarchy)
+				if (r.gameObject.activeInHierarchy)
 					foreach (Camera cam in cameras)
 						if (cam.Sees(r.bounds)) { now = true; break; }
 				if (now == r.visible) continue;

@@ -156,11 +156,11 @@ namespace UnityEngine
 		LeftShift = 304, Mouse0 = 323, Mouse1 = 324
 	}
 
-	/// <summary>Input as the host feeds it: keys, mouse, touches and axes; Down and Up last one frame.</summary>
+	/// <summary>Input as the host feeds it: keys, mouse, touches and axes; a key press lasts one frame.</summary>
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> queuedDown = new HashSet<KeyCode>(), queuedUp = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> queuedDown = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static readonly List<Touch> touchList = new List<Touch>();
 
@@ -169,7 +169,7 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool pressed)
 		{
 			if (pressed) { if (!held.Contains(key)) queuedDown.Add(key); held.Add(key); }
-			else { if (held.Contains(key)) queuedUp.Add(key); held.Remove(key); }
+			else held.Remove(key);
 		}
 
 		public static void SetAxis(string name, float value) { axes[name] = value; }
@@ -182,14 +182,14 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			down.Clear(); up.Clear();
-			down.UnionWith(queuedDown); up.UnionWith(queuedUp);
-			queuedDown.Clear(); queuedUp.Clear();
+			down.Clear();
+			down.UnionWith(queuedDown);
+			queuedDown.Clear();
 		}
 
 		internal static void Reset()
 		{
-			held.Clear(); down.Clear(); up.Clear(); queuedDown.Clear(); queuedUp.Clear();
+			held.Clear(); down.Clear(); queuedDown.Clear();
 			axes.Clear(); touchList.Clear();
 			mousePosition = Vector3.zero;
 		}
