@@ -64,7 +64,6 @@ public class Enemy : MonoBehaviour {
 	Color barColor;
 
 	void Awake() {
-		health = maxHealth;
 		targetModelYPos = groundedModelYPos;
 		if (energyBar && energyBar.GetComponent<FilledRendererUGUI>()) {
 			barColor = energyBar.GetComponent<FilledRendererUGUI>().spriteBarColor;
@@ -76,6 +75,8 @@ public class Enemy : MonoBehaviour {
 	}
 
 	void Start() {
+		// In Start, so that a creator's change to maxHealth after Instantiate counts.
+		health = maxHealth;
 		if (energyBar) {
 			energyBar.SetValueMax(maxHealth);
 			energyBar.SetValueMin(0);

@@ -44,11 +44,20 @@ public class FamilyMember : MonoBehaviour {
 	}
 
 	void Start() {
-		// A friend from an earlier game joins the family as soon as it is in the scene.
-		if (Controller.IsFamilyFriend(familyNumber) && GameController.SharedController().player) {
-			PlaceInfrontOfPlayer();
-			Join();
+		// A friend from an earlier game joins the family as soon as it and the player are in the scene.
+		if (Controller.IsFamilyFriend(familyNumber)) {
+			if (GameController.SharedController().player) {
+				OnInitPlayer();
+			} else {
+				GameController.SharedController().onInitPlayer += OnInitPlayer;
+			}
 		}
+	}
+
+	void OnInitPlayer() {
+		GameController.SharedController().onInitPlayer -= OnInitPlayer;
+		PlaceInfrontOfPlayer();
+		Join();
 	}
 
 	void FixedUpdate() {

@@ -32,13 +32,13 @@ public class MagicBall : MonoBehaviour {
 		if (!isFlying) {
 			return;
 		}
-		transform.position += velocity * Time.deltaTime;
 		foreach (Collider other in Physics.OverlapSphere(transform.position, radius, hitLayers.value)) {
 			if (!other.isTrigger && !other.transform.IsChildOf(thrower.root) && !other.transform.IsChildOf(transform)) {
 				Explode();
 				return;
 			}
 		}
+		transform.position += velocity * Time.deltaTime;
 	}
 
 	void Explode() {

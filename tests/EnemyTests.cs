@@ -116,6 +116,8 @@ public class EnemyTests : GameTest
 		Assert.True(Player.transform.InverseTransformPoint(ambusher.transform.position).z < 0f);
 		Wait(1f);
 		Assert.Equal("Ambush Attack", UI.msgText.text);
+		// Its health starts from the lowered maximum the controller set after Instantiate.
+		Assert.Equal(30, ambusher.GetComponent<Enemy>().health);
 		Assert.True(ambusher.GetComponent<Enemy>().IsProvoked());
 		Wait(15f);
 		Assert.Equal(Constants.EnemyState.kEnemyRunAway, ambusher.GetComponent<Enemy>().State);

@@ -21,6 +21,17 @@ public class FamilyTests : GameTest
 		// The first mate of a family without a cub gives birth to one.
 		WaitUntil(() => Controller.IsCubBorned(), 20f);
 		Assert.True(Controller.IsCubBorned());
+
+		// The birth reloads the scene: on the next game the mate and the cub follow and help.
+		Wait(1f);
+		StartOffline();
+		Wait(1f);
+		Assert.Contains(Named<FamilyMember>("FamilyMember_1"), Player.familyMembers);
+		Assert.Contains(Named<FamilyMember>("FamilyMember_4"), Player.familyMembers);
+		Player.transform.position = Named<Enemy>("GemGuard").transform.position + new Vector3(0f, 0f, -8f);
+		Wait(0.2f);
+		Press("CallClicked");
+		Assert.Equal("Help is on the Way", UI.helpText.text);
 	}
 
 	[Fact]

@@ -110,8 +110,11 @@ public class PlayerTests : GameTest
 		Controller.UpdateIceBalls(1);
 		Controller.UpdateLightenings(1);
 		UI.UpdateGameUI();
-		Enemy target = Ahead(Prefabs.wolf, 12f);
-		Wait(0.1f);
+		Enemy target = Named<Enemy>("ChestGuard");
+		Do("walk ChestGuard");
+		Wait(3f);
+		Assert.Equal(Constants.EnemyState.kEnemyAttacking, target.State);
+		Enemy beyond = Ahead(Prefabs.wolf, 12f);
 
 		Press("InvincibilityPressed");
 		Assert.True(Player.isInvincible);
@@ -125,7 +128,9 @@ public class PlayerTests : GameTest
 		Press("FireballPressed");
 		Wait(1f);
 		Assert.Equal(0, Controller.GetFireballs());
+		// The ball bursts on the biting enemy, the first thing on its way.
 		Assert.Equal(30, target.health);
+		Assert.Equal(beyond.maxHealth, beyond.health);
 		Press("LighteningPressed");
 		Wait(1f);
 		Assert.Equal(13, target.health);
