@@ -316,7 +316,11 @@ public static class GamePlayScene
 		Btn("Jump", g, click, "JumpPressed");
 		Hold("Fly", g, click, "FlyPressed", "FlyReleased");
 		ui.runButton = Hold("Run", g, click, "DoubleRunPressed", "DoubleRunReleased");
-		Btn("Pause", g, click, "PauseClicked");
+		Button pause = Btn("Pause", g, click, "PauseClicked");
+		GameObject paused = Panel("PausePanel", g, false);
+		Also(pause, () => paused.SetActive(true));
+		Button resume = Btn("Resume", paused.transform, click, "ResumeClicked");
+		Also(resume, () => paused.SetActive(false));
 		Button menuButton = Btn("Menu", g, click, "MenuPressed");
 		Btn("Map", g, click, "OnMapPressed");
 		Btn("Camera", g, click, "CameraClicked");
@@ -330,7 +334,8 @@ public static class GamePlayScene
 		ui.pickUpButton = Btn("PickUp", g, click, "PickUpPressed");
 		ui.dropButton = Btn("Drop", g, click, "DropDownPressed");
 
-		gc.magicItemsParent = Panel("MagicItems", g, false);
+		// Shown in both modes: each spell button shows itself while it has charges.
+		gc.magicItemsParent = Panel("MagicItems", g);
 		Transform magic = gc.magicItemsParent.transform;
 		ui.invincibilityButton = Btn("Invincibility", magic, click, "InvincibilityPressed");
 		ui.iceBallButton = Btn("IceBall", magic, click, "IceBallPressed");
@@ -443,8 +448,10 @@ public static class GamePlayScene
 		editor.purchaseButton = Btn("Purchase", p, editor, "PurchaseButtonPressed");
 		editor.priceText = Label("Price", editor.purchaseButton.transform);
 		editor.currencyText = Label("Currency", p);
-		Button done = Btn("Done", p, editor, "DonePressed");
+		// The panel closes first, so the choice its OnDisable saves is what DonePressed puts on.
+		Button done = Key("Done", p);
 		Also(done, () => { panel.SetActive(false); gc.HideEditScreen(); });
+		On(done, editor, "DonePressed");
 		Button back = Widget<Button>("Back", p);
 		Also(back, () => panel.SetActive(false));
 		On(back, click, "EditBackPressed");

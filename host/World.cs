@@ -20,14 +20,15 @@ public static class World
 		water.AddComponent<Water>();
 
 		EnemyGroup(new Vector3(150f, 0f, 0f));
-		Book(new Vector3(-60f, 1f, 0f));
+		Book("Book", BookType.kBlack, new Vector3(-60f, 1f, 0f));
 		ChestWithGuard(new Vector3(-120f, 0f, 0f));
 		GemWithGuard(new Vector3(-120f, 0f, 60f));
-		Ingredient(new Vector3(-60f, 1f, 60f));
+		Ingredient("Ingredient", OtherMagicItemType.kCauldronBlue, new Vector3(-60f, 1f, 60f));
 		Nymph potion = Prefabs.NewNymph("PotionNymph", PickUpType.kPotion);
 		potion.transform.position = new Vector3(60f, 0f, 60f);
 		Nymph key = Prefabs.NewNymph("KeyNymph", PickUpType.kKey);
 		key.transform.position = new Vector3(60f, 0f, 90f);
+		OtherRecipes(new Vector3(200f, 0f, 30f));
 		GameObject mushroom = Obj("Mushroom", null, new Vector3(20f, 0f, 20f));
 		Sphere(mushroom, 2f, true);
 		mushroom.AddComponent<Mushroom>();
@@ -35,6 +36,8 @@ public static class World
 		Task task = NewTask("Task", new Vector3(-30f, 0f, 120f), 1);
 		task.taskText = "Found the old den";
 		Boss(new Vector3(250f, 0f, 250f));
+		SuperBoss(new Vector3(-250f, 0f, -50f));
+		MiniTasks(new Vector3(30f, 0f, 150f));
 		ClanBoss(new Vector3(-250f, 0f, 250f));
 		SpitterGroup(new Vector3(300f, 0f, -100f));
 		Surprises(gc);
@@ -77,20 +80,33 @@ public static class World
 		return go;
 	}
 
-	static void Book(Vector3 at)
+	static void Book(string name, BookType type, Vector3 at)
 	{
-		GameObject go = Touchable("Book", "Book", at);
+		GameObject go = Touchable(name, "Book", at);
 		Prefabs.MapItem(go, "book");
 		Book book = go.AddComponent<Book>();
-		book.type = BookType.kBlack;
+		book.type = type;
 		book.enemies = new Enemy[0];
+	}
+
+	/// <summary>The book, potion and ingredient of each of the other three magics, a row of them each.</summary>
+	static void OtherRecipes(Vector3 at)
+	{
+		for (int i = 1; i < 4; i++) {
+			Vector3 row = at + new Vector3(0f, 0f, 30f * i);
+			Book(((BookType)i).ToString().Substring(1) + "Book", (BookType)i, row + Vector3.up);
+			Nymph potion = Prefabs.NewNymph(((PotionType)i).ToString().Substring(1) + "PotionNymph", PickUpType.kPotion);
+			potion.potionType = (PotionType)i;
+			potion.transform.position = row + new Vector3(30f, 0f, 0f);
+			Ingredient(((OtherMagicItemType)i).ToString().Substring(1), (OtherMagicItemType)i, row + new Vector3(60f, 1f, 0f));
+		}
 	}
 
 	static void ChestWithGuard(Vector3 at)
 	{
 		GameObject go = Touchable("Chest", "Chest", at);
 		Chest chest = go.AddComponent<Chest>();
-		chest.type = ChestType.kWood;
+		chest.type = ChestType.kBlue;
 		chest.miniMapGraphicPrefab = Prefabs.mapGraphic;
 		chest.miniMapIcon = Sprite("chest");
 		ChestPlacer placer = Obj("ChestPlacer", null, at).AddComponent<ChestPlacer>();
@@ -110,12 +126,12 @@ public static class World
 		placer.enemies = new Enemy[] { Placed(Prefabs.wolf, "GemGuard", at + new Vector3(6f, 0f, 0f), false) };
 	}
 
-	static void Ingredient(Vector3 at)
+	static void Ingredient(string name, OtherMagicItemType type, Vector3 at)
 	{
-		GameObject go = Touchable("Ingredient", "OtherMagicItem", at);
+		GameObject go = Touchable(name, "OtherMagicItem", at);
 		Prefabs.MapItem(go, "ingredient");
 		OtherMagicItem item = go.AddComponent<OtherMagicItem>();
-		item.type = OtherMagicItemType.kCauldronBlue;
+		item.type = type;
 		item.guardingEnemies = new Enemy[0];
 	}
 
@@ -163,6 +179,30 @@ public static class World
 		eb.task = task;
 		boss.gameObject.AddComponent<EnemyAttackNotification>().message = "The Spider Boss attacks!";
 		Prefabs.MapItem(boss.gameObject, "map_red").CreateMiniMapItem();
+	}
+
+	/// <summary>A super boss: its kill is saved apart from the normal boss of the same type.</summary>
+	static void SuperBoss(Vector3 at)
+	{
+		GameObject group = Obj("SuperBossGroup", null, at);
+		Enemy boss = Placed(Prefabs.bear, "SuperBoss", at, false);
+		boss.transform.SetParent(group.transform, true);
+		EnemyBoss eb = boss.gameObject.AddComponent<EnemyBoss>();
+		eb.bossType = Constants.EnemyBossType.kBossSpider;
+		eb.bossCategory = Constants.BossCategory.kBossSuper;
+		eb.myCompleteGroup = group;
+		Prefabs.MapItem(boss.gameObject, "map_red").CreateMiniMapItem();
+	}
+
+	/// <summary>A task made of two mini-tasks: it pays once both are found.</summary>
+	static void MiniTasks(Vector3 at)
+	{
+		for (int i = 1; i <= 2; i++) {
+			Task piece = NewTask("MiniTask" + i, at + new Vector3(30f * i, 0f, 0f), 4);
+			piece.miniTaskNumber = i;
+			piece.maxMiniTasks = 2;
+			piece.taskText = "The old trail is found";
+		}
 	}
 
 	static void ClanBoss(Vector3 at)

@@ -16,11 +16,11 @@ public class CollectibleTests : GameTest
 		Assert.Equal("Black Book Collected!", UI.msgText.text);
 		Assert.True(Game.cutSceneCamera.gameObject.activeSelf);
 		Wait(2.5f);
-		Assert.Null(Object.FindObjectOfType<Book>());
+		Assert.Null(GameObject.Find("Book"));
 		Assert.False(Game.cutSceneCamera.gameObject.activeSelf);
 		Restart();
 		StartOffline();
-		Assert.Null(Object.FindObjectOfType<Book>());
+		Assert.Null(GameObject.Find("Book"));
 		ReopenMenu();
 		Assert.Contains(Object.FindObjectsOfType<BookUIItem>(), b => b.type == BookType.kBlack && b.GetComponent<Toggle>().isOn);
 	}

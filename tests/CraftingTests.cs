@@ -1,3 +1,4 @@
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -26,15 +27,38 @@ public class CraftingTests : GameTest
 	}
 
 	[Fact]
+	public void TheWorldHoldsEveryRecipeAndEachCraftedMagicIsSold()
+	{
+		StartOffline();
+		foreach (Component item in Object.FindObjectsOfType<Component>())
+			if (item is Book || item is OtherMagicItem || (item is Nymph && ((Nymph)item).pickUpType == PickUpType.kPotion)) {
+				Do("walk " + item.name);
+				Wait(3f);
+			}
+		Earn(20000);
+		Press("MenuPressed");
+		for (int i = 0; i < 4; i++) Press("CraftButton" + i);
+
+		foreach (string magic in new[] { "Invincibility", "IceBall", "Fireball", "Lightening" }) Press(magic + "MenuPressed");
+
+		Assert.True(Controller.GetInvincibilites() > 0 && Controller.GetIceBalls() > 0 && Controller.GetFireballs() > 0 && Controller.GetLightenings() > 0);
+	}
+
+	[Fact]
 	public void TattooIsCraftedOnlyFromKeyAndChest()
 	{
-		StartGame();
-		Controller.UnlockKey(KeyType.kBlue);
-		ReopenMenu();
+		StartOffline();
+		Do("walk KeyNymph");
+		Wait(3f);
+		Press("MenuPressed");
 		Assert.False(Named<Button>("TatooCraftButton0").interactable);
+		Press("MenuClosePressed");
 
-		Controller.UnlockChest(ChestType.kBlue);
-		ReopenMenu();
+		Do("walk ChestGuard");
+		AttackUntilDead(Named<Enemy>("ChestGuard"));
+		Do("walk Chest");
+		Wait(3f);
+		Press("MenuPressed");
 		Press("TatooCraftButton0");
 
 		Assert.True(Controller.IsTatooCrafted(1));

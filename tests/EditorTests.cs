@@ -55,4 +55,26 @@ public class EditorTests : GameTest
 		Assert.Equal(1, Controller.GetTextureIndex(0));
 		Assert.Equal(2, Controller.GetTatooIndex(0));
 	}
+
+	[Fact]
+	public void DoneDressesTheMateAndTheCubInTheLookJustChosen()
+	{
+		StartGame();
+		Controller.UnlockFamilyMember(1);
+		Controller.MakeFamilyFriend(1);
+		Game.familyController.CubBorned();
+		Restart();
+		StartOffline();
+		Press("MenuPressed");
+		Press("EditPressed");
+		Do("toggle mate");
+		Do("toggle Option1");
+		Do("toggle offspring");
+		Do("toggle Option1");
+
+		Press("DonePressed");
+
+		Assert.Same(Game.characterEditor.mats[1], Named<FamilyMember>("FamilyMember_1").meshRenderers[0].material);
+		Assert.Same(Game.characterEditor.mats[1], Named<FamilyMember>("FamilyMember_4").meshRenderers[0].material);
+	}
 }

@@ -89,6 +89,35 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void ASuperBossKillIsSavedApartFromTheBossOfItsType()
+	{
+		StartOffline();
+		Do("walk SuperBoss");
+
+		AttackUntilDead(Named<Enemy>("SuperBoss"));
+
+		Assert.True(Controller.IsSuperBossKilled(Constants.EnemyBossType.kBossSpider));
+		Assert.False(Controller.IsBossKilled(Constants.EnemyBossType.kBossSpider));
+		Assert.Equal("Super Boss Defeated", UI.msgText.text);
+		Restart();
+		Assert.Null(GameObject.Find("SuperBoss"));
+	}
+
+	[Fact]
+	public void ATaskOfMiniTasksPaysOnceAllAreFound()
+	{
+		StartOffline();
+		Do("walk MiniTask1");
+		Assert.False(Controller.IsTaskCompleted(4));
+		Assert.Equal(0, Controller.GetCurrency());
+
+		Do("walk MiniTask2");
+
+		Assert.True(Controller.IsTaskCompleted(4));
+		Assert.Equal(1000, Controller.GetCurrency());
+	}
+
+	[Fact]
 	public void AGameWhoseLastKillIsAClanIsWon()
 	{
 		StartOffline();

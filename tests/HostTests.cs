@@ -30,7 +30,7 @@ public class HostTests : GameTest
 			Assert.True(host.Run(line));
 
 		Assert.Contains("Points: 150", screen.ToString());
-		Assert.True(Controller.IsChestUnlocked(ChestType.kWood));
+		Assert.True(Controller.IsChestUnlocked(ChestType.kBlue));
 		Assert.False(host.Run("quit"));
 	}
 
@@ -45,6 +45,8 @@ public class HostTests : GameTest
 		GameObject[] shown = GameObject.FindGameObjectsWithTag("Finish");
 		Assert.Single(shown);
 		Assert.Equal("Modello7(Clone)", shown[0].name);
-		Assert.NotNull(shown[0].GetComponent<Rotate>());
+		Quaternion turn = shown[0].transform.rotation;
+		Do("wait 1");
+		Assert.NotEqual(turn, shown[0].transform.rotation);
 	}
 }

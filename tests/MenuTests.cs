@@ -46,6 +46,9 @@ public class MenuTests : GameTest
 		StartOffline();
 		Press("PauseClicked");
 		Assert.Equal(0f, Time.timeScale);
+		Press("ResumeClicked");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(GameObject.Find("PausePanel"));
 		Press("MenuPressed");
 		Assert.True(UI.menuUIObj.activeSelf);
 		Press("MenuClosePressed");

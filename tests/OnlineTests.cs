@@ -59,13 +59,18 @@ public class OnlineTests : GameTest
 	}
 
 	[Fact]
-	public void AttacksReachTheOtherPlayersCopyByRpcAndDyingFirstLoses()
+	public void AttacksAndSpellsReachTheOtherPlayersCopyByRpcAndDyingFirstLoses()
 	{
+		Controller.UpdateLightenings(1);
 		KTPlayer rival = StartMatch();
 		Player.transform.position = rival.transform.position - Vector3.forward;
 		Press("AttackClicked");
 		Wait(0.5f);
 		Assert.Contains("GotHit", rival.model.GetComponent<Animator>().triggers);
+		int hits = rival.model.GetComponent<Animator>().triggers.Count(t => t == "GotHit");
+		Press("LighteningPressed");
+		Wait(2f);
+		Assert.True(rival.model.GetComponent<Animator>().triggers.Count(t => t == "GotHit") > hits);
 
 		rival.GetComponent<PhotonView>().RPC("ApplyLightening", PhotonTargets.All, 1000);
 		Wait(2f);
