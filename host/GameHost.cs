@@ -80,7 +80,7 @@ public class GameHost
 				output.WriteLine(Help);
 				return true;
 			case "press":
-				if (!Press(arg1, words.Length > 2 ? words[2] : null)) output.WriteLine("No active button calls " + arg1);
+				if (!SceneKit.Press(arg1, words.Length > 2 ? words[2] : null)) output.WriteLine("No active button calls " + arg1);
 				break;
 			case "stick":
 				Stick(Parse(words[1]), Parse(words[2]));
@@ -92,9 +92,10 @@ public class GameHost
 				Drag(Parse(words[1]), Parse(words[2]));
 				break;
 			case "pinch":
-				float d = Parse(arg1) / 2f;
-				Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(100f, 100f), deltaPosition = new Vector2(-d, 0f), phase = TouchPhase.Moved },
-					new Touch { fingerId = 1, position = new Vector2(200f, 100f), deltaPosition = new Vector2(d, 0f), phase = TouchPhase.Moved });
+				// The fingers start far enough apart that moving together by the spread never crosses them.
+				float d = Parse(arg1) / 2f, apart = 100f + 2f * Math.Abs(d);
+				Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(apart - d, 100f), deltaPosition = new Vector2(-d, 0f), phase = TouchPhase.Moved },
+					new Touch { fingerId = 1, position = new Vector2(2f * apart + d, 100f), deltaPosition = new Vector2(d, 0f), phase = TouchPhase.Moved });
 				Engine.Step(Engine.frameTime);
 				Input.SetTouches();
 				break;
@@ -176,24 +177,6 @@ public class GameHost
 		Input.SetKey(KeyCode.Mouse0, false);
 		Input.SetAxis("Mouse X", 0f);
 		Input.SetAxis("Mouse Y", 0f);
-	}
-
-	/// <summary>
-	/// Presses the button on screen that calls the handler; when none is on screen (the menu hides
-	/// its paid items, for one), the handler is called on the scene's component that has it.
-	/// </summary>
-	public static bool Press(string handler, string arg)
-	{
-		if (SceneKit.Press(handler, arg)) return true;
-		foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()) {
-			System.Reflection.MethodInfo m = mb.GetType().GetMethod(handler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
-			if (m != null && m.GetParameters().Length <= 1 && mb.GetType().Assembly == typeof(GameController).Assembly) {
-				Debug.Log("(no button on screen calls " + handler + "; called " + mb.GetType().Name + "." + handler + ")");
-				m.Invoke(mb, m.GetParameters().Length == 0 ? null : new object[] { arg });
-				return true;
-			}
-		}
-		return false;
 	}
 
 	static T Find<T>(string name) where T : Component

@@ -152,14 +152,16 @@ public static class SceneKit
 	}
 
 	/// <summary>
-	/// Presses the active, interactable control that calls the handler of that name, running every
-	/// listener of that click (or press or release) in order; else clicks an active button of that
-	/// name whose listeners the code set. False when there is none.
+	/// Presses the active, interactable control that calls the handler of that name, or the button
+	/// of that name that the scene gave listeners, running every listener of that click (or press or
+	/// release) in order; else clicks an active button of that name whose listeners the code set.
+	/// False when there is none.
 	/// </summary>
 	public static bool Press(string name, string arg)
 	{
 		handlers.RemoveAll(h => h.control == null);
-		Handler found = handlers.Find(h => string.Equals(h.name, name, StringComparison.OrdinalIgnoreCase) && h.Live);
+		Handler found = handlers.Find(h => h.Live && (string.Equals(h.name, name, StringComparison.OrdinalIgnoreCase)
+			|| (h.group == "click" && string.Equals(h.control.name, name, StringComparison.OrdinalIgnoreCase))));
 		if (found != null) {
 			foreach (Handler h in handlers.ToArray())
 				if (h.control == found.control && h.group == found.group) {

@@ -1348,7 +1348,7 @@ public static class Controller
 	public static float GetiOSVersion(){
 		float version=-1f;
 		string versionText=SystemInfo.operatingSystem.Replace("iPhone OS ",string.Empty);
-		float.TryParse(versionText.Substring(0,1),out version);
+		float.TryParse(versionText.Split('.')[0],out version);
 		return version;
 	}
 

@@ -51,7 +51,7 @@ public class CameraTests : GameTest
 		Assert.True(Vector3.Distance(cam.localPosition, new Vector3(0f, 3f, -7f)) > 1f);
 		Wait(4f);
 		Assert.True(Vector3.Distance(cam.localPosition, new Vector3(0f, 3f, -7f)) < 0.1f);
-		Do("pinch 20");
+		Do("pinch 200");
 		Assert.True(Camera.main.fieldOfView < 60f);
 	}
 }

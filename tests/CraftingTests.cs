@@ -9,6 +9,9 @@ public class CraftingTests : GameTest
 	public void MagicIsCraftedOnlyFromBookPotionAndIngredient()
 	{
 		StartGame();
+		Earn(5000);
+		Do("press FireballMenuPressed");
+		Assert.Equal(0, Controller.GetFireballs());
 		Controller.UnlockBook(BookType.kBlack);
 		Controller.UnlockPotion(PotionType.kBlack);
 		ReopenMenu();

@@ -51,6 +51,8 @@ public abstract class GameTest : IDisposable
 	protected static GameController Game { get { return GameController.SharedController(); } }
 	protected static KTPlayer Player { get { return Game.player; } }
 	protected static UIController UI { get { return Game.uiController; } }
+	/// <summary>The menu's title as the game builds it from its species.</summary>
+	protected static string Title { get { return (Controller.mainCharacter + " WORLD").ToUpper(); } }
 
 	/// <summary>The program's start: Splash loads the game scene, which shows the menu.</summary>
 	protected void StartGame()

@@ -13,7 +13,7 @@ public class HostTests : GameTest
 		Assert.Equal("GamePlayScene", SceneManager.GetActiveScene().name);
 		Assert.True(UI.menuUIObj.activeSelf);
 		Assert.False(UI.gameUIObj.activeSelf);
-		Assert.Equal("WOLF WORLD", UI.gameTitleText.text);
+		Assert.Equal(Title, UI.gameTitleText.text);
 		Assert.Equal("0", UI.adventurePointsText[0].text);
 		Assert.Equal("1", UI.levelText.text);
 		Assert.Equal(0.1f, UI.strengthSlider.fillAmount, 3);

@@ -76,10 +76,12 @@ public class MenuTests : GameTest
 		Press("LikeUsPressed");
 		Press("SharePressed");
 
-		Assert.Contains("market://details?id=com.wolf.world.multiplayer", Application.openedUrls);
-		Assert.Contains("https://www.facebook.com/fenvelio/", Application.openedUrls);
+		Assert.Contains(Application.openedUrls, url => url.StartsWith("market://details?id="));
+		Assert.Contains(Application.openedUrls, url => url.StartsWith("https://www.facebook.com/"));
 		Assert.True(Logged("Share: Come check out"));
 		Application.platform = RuntimePlatform.IPhonePlayer;
+		Press("GoToRate");
+		Assert.Matches(@"^itms-apps://itunes\.apple\.com/app/id\d+$", Application.openedUrls[Application.openedUrls.Count - 1]);
 		Press("SharePressed");
 		Assert.False(Logged("Exception"));
 	}

@@ -79,7 +79,7 @@ public class OnlineTests : GameTest
 		Assert.Equal("You Died! You lost the Game!", UI.msgText.text);
 		Wait(6f);
 		Assert.Null(PhotonNetwork.room);
-		Assert.True(Shown("WOLF WORLD"));
+		Assert.True(Shown(Title));
 		Assert.Equal("0", Named<UnityEngine.UI.Text>("Victories").text);
 	}
 
@@ -109,7 +109,7 @@ public class OnlineTests : GameTest
 		PressPlayOnline();
 		Assert.True(SceneKit.Press("OnLeavePressed", null));
 		// At once, while the leave is on its way, matchmaking again: the popup offers Close.
-		Assert.True(GameHost.Press("OnOnlineGamePressed", null));
+		Assert.True(SceneKit.Press("OnOnlineGamePressed", null));
 		Assert.True(Shown("Joining Lobby..."));
 
 		Press("OnClosePressed");

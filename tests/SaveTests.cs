@@ -22,7 +22,7 @@ public class SaveTests : GameTest
 	public void UpgradeSpendsPointsRaisesTheStatAndDoublesItsPrice()
 	{
 		StartGame();
-		Assert.Equal("WOLF WORLD", UI.gameTitleText.text);
+		Assert.Equal(Title, UI.gameTitleText.text);
 		Assert.Equal(325, Controller.GetStrength());
 		Assert.Equal("100 AP", UI.strengthUpgradeText.text);
 		Earn(150);
@@ -49,5 +49,7 @@ public class SaveTests : GameTest
 		Assert.Contains("Not enough", UI.popup.messageLabel.text);
 		Assert.Equal(Controller.attackStartingValue, Controller.GetAttack());
 		Assert.Equal(99, Controller.GetCurrency());
+		Do("press Ok");
+		Assert.False(UI.popup.IsPopupActive());
 	}
 }

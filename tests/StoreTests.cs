@@ -10,10 +10,11 @@ public class StoreTests : GameTest
 		Application.platform = RuntimePlatform.IPhonePlayer;
 		StartGame();
 
-		// The menu hides its paid items; the host calls the handlers their buttons would call.
-		Assert.True(GameHost.Press("RemoveAdsPressed", null));
-		Assert.True(GameHost.Press("PurchaseInApp1", null));
-		Assert.True(GameHost.Press("RestorePurchasesPressed", null));
+		// The menu hides its paid items; the test calls the handlers their buttons would call.
+		GameplayClickHandler click = Game.GetComponent<GameplayClickHandler>();
+		click.RemoveAdsPressed();
+		click.PurchaseInApp1();
+		click.RestorePurchasesPressed();
 		Wait(0.1f);
 
 		Assert.True(Logged("purchase failed"));

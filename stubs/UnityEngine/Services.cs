@@ -134,7 +134,7 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+		public static string operatingSystem { get { return Application.platform == RuntimePlatform.IPhonePlayer ? "iPhone OS 10.3" : Environment.OSVersion.ToString(); } }
 	}
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
