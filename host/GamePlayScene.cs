@@ -442,7 +442,7 @@ public static class GamePlayScene
 		editor.mats = Many(6, i => Mat("Skin" + i));
 		editor.tatooTextures = Many(8, i => { Texture2D t = new Texture2D(1, 1); t.name = "Tatoo" + i; return (Texture)t; });
 		editor.characterAnimator = Prefabs.Model(p, false, Vector3.one).GetComponent<Animator>();
-		editor.characterRenderers = editor.characterAnimator.GetComponentsInChildren<SkinnedMeshRenderer>();
+		editor.characterRenderers = editor.characterAnimator.GetComponentsInChildren<SkinnedMeshRenderer>(true);
 		editor.canEditBaby = true;
 		editor.babyItems = new GameObject[] { editor.mainCharacterFamilyToggles[3].gameObject };
 		editor.purchaseButton = Btn("Purchase", p, editor, "PurchaseButtonPressed");

@@ -47,11 +47,11 @@ public class EditorTests : GameTest
 
 		Press("DonePressed");
 
-		Assert.Same(Game.characterEditor.mats[1], body.materials[0]);
+		Assert.StartsWith("Skin1", body.materials[0].name);
 		Assert.Same(Game.characterEditor.tatooTextures[2], body.materials[1].mainTexture);
 		Press("EditPressed");
 		Press("EditBackPressed");
-		Assert.Same(Game.characterEditor.mats[1], body.materials[0]);
+		Assert.StartsWith("Skin1", body.materials[0].name);
 		Assert.Equal(1, Controller.GetTextureIndex(0));
 		Assert.Equal(2, Controller.GetTatooIndex(0));
 	}
@@ -65,16 +65,25 @@ public class EditorTests : GameTest
 		Game.familyController.CubBorned();
 		Restart();
 		StartOffline();
+		Earn(1000);
+		Controller.CraftTatoo(1);
 		Press("MenuPressed");
 		Press("EditPressed");
 		Do("toggle mate");
 		Do("toggle Option1");
+		Assert.StartsWith("Skin1", Game.characterEditor.characterRenderers[0].sharedMaterials[0].name);
+		Do("toggle TatooType");
+		Do("toggle Option5");
+		Press("PurchaseButtonPressed");
 		Do("toggle offspring");
 		Do("toggle Option1");
 
 		Press("DonePressed");
 
-		Assert.Same(Game.characterEditor.mats[1], Named<FamilyMember>("FamilyMember_1").meshRenderers[0].material);
-		Assert.Same(Game.characterEditor.mats[1], Named<FamilyMember>("FamilyMember_4").meshRenderers[0].material);
+		Renderer mate = Named<FamilyMember>("FamilyMember_1").meshRenderers[0], cub = Named<FamilyMember>("FamilyMember_4").meshRenderers[0];
+		Assert.StartsWith("Skin1", mate.sharedMaterials[0].name);
+		Assert.Equal("Tatoo5", mate.sharedMaterials[1].mainTexture.name);
+		Assert.Equal("Tatoo1", cub.sharedMaterials[1].mainTexture.name);
+		Assert.Null(Named<FamilyMember>("Captive").meshRenderers[0].sharedMaterials[1].mainTexture);
 	}
 }

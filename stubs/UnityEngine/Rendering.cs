@@ -42,6 +42,7 @@ namespace UnityEngine
 		public Texture mainTexture;
 
 		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; name = source.name + " (Instance)"; }
 	}
 
 	public class Renderer : Component
@@ -50,6 +51,7 @@ namespace UnityEngine
 		public Material[] sharedMaterials = new Material[0];
 		public Vector3 boundsSize = Vector3.one;
 		bool visible;
+		readonly HashSet<Material> own = new HashSet<Material>();
 
 		internal override void Attach(GameObject go)
 		{
@@ -59,8 +61,9 @@ namespace UnityEngine
 
 		internal override void OnEngineDestroy() { all.Remove(this); }
 
+		/// <summary>As in Unity, reading material or materials gives this renderer its own copies; sharedMaterials stay shared.</summary>
 		public Material material {
-			get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
+			get { return sharedMaterials.Length > 0 ? Own(0) : null; }
 			set {
 				if (sharedMaterials.Length == 0) sharedMaterials = new Material[1];
 				sharedMaterials[0] = value;
@@ -68,8 +71,21 @@ namespace UnityEngine
 		}
 
 		public Material[] materials {
-			get { return sharedMaterials; }
+			get {
+				for (int i = 0; i < sharedMaterials.Length; i++) Own(i);
+				return (Material[])sharedMaterials.Clone();
+			}
 			set { sharedMaterials = value; }
+		}
+
+		Material Own(int i)
+		{
+			Material m = sharedMaterials[i];
+			if (m != null && !own.Contains(m)) {
+				m = sharedMaterials[i] = new Material(m);
+				own.Add(m);
+			}
+			return m;
 		}
 
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.Scale(boundsSize, transform.lossyScale)); } }
