@@ -1342,7 +1342,7 @@ public static class Controller
 	}
 
 	/// <summary>
-	/// Only the first character after the prefix is parsed, so "9.3" gives 9. If parsing fails,
+	/// The major version before the first dot is parsed, so "10.3" gives 10. If parsing fails,
 	/// TryParse sets the result to 0.
 	/// </summary>
 	public static float GetiOSVersion(){

@@ -32,8 +32,8 @@ public class CraftButton : MonoBehaviour {
 					Controller.CraftMagic(magicItem.type);
 					magicItem.UpdateState();
 					
-					// After crafting the button shows its inactive look, though interactable stays
-					// true until the next enable.
+					// After crafting the button shows its inactive look and can't be pressed again.
+					button.interactable = false;
 					transform.FindChild("active").gameObject.SetActive(false);
 					transform.FindChild("deactive").gameObject.SetActive(true);
 					

@@ -39,8 +39,8 @@ public class EnemyEatTransform : MonoBehaviour {
             transform.position = pickUpRefPoint.position - posToMove;
 
         } else {
-            transform.position = eatPosition;
-            transform.eulerAngles = eatRotation;
+            transform.localPosition = eatPosition;
+            transform.localEulerAngles = eatRotation;
         }
     }
 

@@ -261,8 +261,9 @@ public class EnemyGenerator : MonoBehaviour {
                 for (; i < numberOfEnemiesToPlace; i++) {
 
                     if (Controller.GetGameType() == Constants.GameType.kGameTypeBattles) {
-                        // Battles mode takes pool entries in order instead of picking at random.
-                        AddEnemy(dirs[i], areInitialOnes, addVectors[i], enemyList[i]);
+                        // Battles mode takes pool entries in order instead of picking at random; one
+                        // already out, or kept for a collider trigger, is left and a free one found.
+                        AddEnemy(dirs[i], areInitialOnes, addVectors[i], enemyList[i].IsFree() && !enemyList[i].isColliderTriggerEnemy ? enemyList[i] : null);
                     } else {
                         AddEnemy(dirs[i], areInitialOnes, addVectors[i], null);
                     }
@@ -271,9 +272,6 @@ public class EnemyGenerator : MonoBehaviour {
 
                 }
 
-
-                // The count rises by the number requested, even if some placements found no enemy.
-                totalEnemies += numberOfEnemiesToPlace;
             }
         }
 
@@ -319,6 +317,8 @@ public class EnemyGenerator : MonoBehaviour {
 
         if (enemy != null) {
 
+            // Only an enemy actually placed counts towards the total.
+            totalEnemies++;
 
             FamilyMember canAttackMate = null;
 
@@ -397,8 +397,13 @@ public class EnemyGenerator : MonoBehaviour {
     {
 
         Enemy parentPrefab = null;
+        foreach (EnemyData data in enemiesData) {
+            if (data.prefab.type == parentType) {
+                parentPrefab = data.prefab;
+            }
+        }
 
-        bool twoExtras = false;
+        bool twoExtras = extraCount > 1;
 
         var randomDir = Random.Range(0, 15);
 
@@ -584,7 +589,7 @@ public class EnemyGenerator : MonoBehaviour {
 
         if (enemyList.Contains(enemy)) {
             enemyList.Remove(enemy);
-            Destroy(enemy);
+            Destroy(enemy.gameObject);
         }
     }
 

@@ -49,6 +49,19 @@ public class Food : MonoBehaviour
 
     public void Drop()
     {
+        //	Make the food dropped back to the terrain
+        RaycastHit hit;
+        // Casting from 10 units above finds the ground even when the food ends up slightly below
+        // the surface.
+        Vector3 upPosition = transform.position + new Vector3(0f, 10f, 0f);
+
+        // Cast before its colliders are back on, so the ray can't stop on the food itself. If
+        // nothing is hit, the food keeps its current position.
+        if (Physics.Raycast(upPosition, Vector3.down, out hit))
+        {
+            transform.position = hit.point;
+        }
+
         if(mySphereCollider)
         {
             mySphereCollider.enabled = true;
@@ -60,18 +73,6 @@ public class Food : MonoBehaviour
         if(myRigidbody)
         {
             myRigidbody.isKinematic = false;
-        }
-
-        //	Make the food dropped back to the terrain
-        RaycastHit hit;
-        // Casting from 10 units above finds the ground even when the food ends up slightly below
-        // the surface.
-        Vector3 upPosition = transform.position + new Vector3(0f, 10f, 0f);
-
-        // If nothing is hit, the food keeps its current position.
-        if (Physics.Raycast(upPosition, Vector3.down, out hit))
-        {
-            transform.position = hit.point;
         }
     }
 

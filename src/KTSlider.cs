@@ -65,7 +65,8 @@ public class KTSlider : MonoBehaviour
 		} else if (progressBar.fillAmount < 0.3f && SliderLessThan30 != null && !hasCalledLessThan30Delegate) {
 			SliderLessThan30();
 			hasCalledLessThan30Delegate = true;
-		} else if (progressBar.fillAmount < 0.2f && SliderLessThan20 != null && !hasCalledLessThan20Delegate) {
+		}
+		if (currentValue > minValue && progressBar.fillAmount < 0.2f && SliderLessThan20 != null && !hasCalledLessThan20Delegate) {
 			SliderLessThan20();
 			hasCalledLessThan20Delegate = true;
 		}
@@ -80,11 +81,11 @@ public class KTSlider : MonoBehaviour
 			currentValue = maxValue;
 			progressBar.fillAmount = 1.0f;
 		}
-		// Also an else-if chain, so a single rise above 30% re-arms only the 20% flag while that
-		// flag is still set.
+		// Each flag is re-armed once the fill rises back above its threshold.
 		if (progressBar.fillAmount > 0.2f && hasCalledLessThan20Delegate) {
 			hasCalledLessThan20Delegate = false;
-		} else if (progressBar.fillAmount > 0.3f && hasCalledLessThan30Delegate) {
+		}
+		if (progressBar.fillAmount > 0.3f && hasCalledLessThan30Delegate) {
 			hasCalledLessThan30Delegate = false;
 		}
 	}

@@ -81,7 +81,7 @@ public class NetworkCharacter : Photon.MonoBehaviour {
 			}
 		}
 
-		PhotonNetwork.player.NickName = playerName;
+		if (photonView.isMine) PhotonNetwork.player.NickName = playerName;
 		nameText.text = playerName;
 
 		GameController.SharedController().onMove += Move;

@@ -26,12 +26,12 @@ public class ScaleInOut : MonoBehaviour
 		Sequence sequence = DOTween.Sequence();
 		sequence.Append(transform.DOScale(Vector3.one * maxScale, speed));
 		sequence.Append(transform.DOScale(Vector3.one * minScale, speed));
-		sequence.SetEase(Ease.Linear).SetLoops(-1);
+		sequence.SetEase(Ease.Linear).SetLoops(-1).SetTarget(transform);
 	}
 
 	private void StopAnimation()
 	{
-		// Kills the tweens on this transform so a re-enable does not stack a second loop.
+		// Kills the sequence targeting this transform so a re-enable does not stack a second loop.
 		transform.DOKill();
 	}
 }

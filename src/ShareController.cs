@@ -73,8 +73,8 @@ public class ShareController : MonoBehaviour {
 				dest.Dispose();
 			}
 			
-			//Write texture to this path
-			File.WriteAllBytes( imagePath , bytes);
+			//Write texture to this path (empty when only a message is shared)
+			File.WriteAllBytes( imagePath , bytes ?? new byte[0]);
 
 			AndroidJavaClass uriDash = new AndroidJavaClass("android.net.Uri");
 			AndroidJavaObject mImageUriObject = uriDash.CallStatic<AndroidJavaObject>("parse", "file://" + imagePath);

@@ -29,8 +29,8 @@ public class TatooCraftButton : MonoBehaviour {
 					Controller.CraftTatoo(tatooItem.tatooNum);
 					tatooItem.UpdateState();
 				
-					// Shows the inactive look after crafting; interactable is refreshed on the
-					// next enable.
+					// Shows the inactive look after crafting and can't be pressed again.
+					button.interactable = false;
 					transform.FindChild("active").gameObject.SetActive(false);
 					transform.FindChild("deactive").gameObject.SetActive(true);
 				

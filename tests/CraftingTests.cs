@@ -21,6 +21,7 @@ public class CraftingTests : GameTest
 		ReopenMenu();
 		Press("CraftButton0");
 
+		Assert.False(Named<Button>("CraftButton0").interactable);
 		Assert.True(Controller.IsMagicCrafted(MagicType.kLightening));
 		Assert.True(UI.menuLighteningButton.button.interactable);
 		Assert.False(UI.menuFireballButton.button.interactable);
@@ -64,6 +65,7 @@ public class CraftingTests : GameTest
 		Press("MenuPressed");
 		Press("TatooCraftButton0");
 
+		Assert.False(Named<Button>("TatooCraftButton0").interactable);
 		Assert.True(Controller.IsTatooCrafted(1));
 		Assert.True(Named<Toggle>("Tatoo").isOn);
 		Assert.False(Controller.IsTatooCrafted(2));

@@ -35,6 +35,17 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void PlacementCountsOnlyTheEnemiesItPlaced()
+	{
+		StartOffline();
+		EnemyGenerator generator = Game.enemyGenerator;
+		for (int i = 0; i < 8; i++) generator.SendMessage("PlaceRegularEnemies");
+
+		int placed = generator.enemyPool.GetComponentsInChildren<Enemy>().Length;
+		Assert.Equal(placed, typeof(EnemyGenerator).GetField("totalEnemies", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(generator));
+	}
+
+	[Fact]
 	public void AProvokedEnemyChasesAndBitesThePlayerDown()
 	{
 		StartOffline();

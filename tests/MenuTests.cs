@@ -22,6 +22,19 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void APulsingElementStopsPulsingWhileHidden()
+	{
+		StartOffline();
+		GameObject pulse = new GameObject("Pulse");
+		pulse.AddComponent<ScaleInOut>();
+		Wait(0.1f);
+		pulse.SetActive(false);
+		Vector3 scale = pulse.transform.localScale;
+		Wait(0.1f);
+		Assert.Equal(scale, pulse.transform.localScale);
+	}
+
+	[Fact]
 	public void SettingsApplyAndAreSaved()
 	{
 		StartGame();

@@ -38,6 +38,7 @@ public class OnlineTests : GameTest
 		Assert.True(Player.GetComponent<PhotonView>().isMine);
 		Assert.Equal(Game.spawnPoints[0].transform.position.x, Player.transform.position.x);
 		Assert.False(Named<PhotonView>("Rival").isMine);
+		Assert.NotEqual("Rival", PhotonNetwork.player.NickName);
 		Assert.Equal("Score: 0", UI.scoreText.text);
 		Assert.Equal(2, Object.FindObjectsOfType<SurpriseObject>().Count(s => s.name == "SurpriseBox(Clone)"));
 		Assert.NotNull(Named<Enemy>("Giant(Clone)"));

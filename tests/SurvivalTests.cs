@@ -27,6 +27,27 @@ public class SurvivalTests : GameTest
 	}
 
 	[Fact]
+	public void AMeterWarnsAtEveryThresholdItFallsPastAndAgainAfterRisingAboveIt()
+	{
+		StartOffline();
+		KTSlider water = UI.waterSlider;
+		int below30 = 0, below20 = 0;
+		water.SliderLessThan30 += () => below30++;
+		water.SliderLessThan20 += () => below20++;
+		water.Refill();
+		float max = water.CurrentValue;
+
+		water.DecrementSliderValue(max * 0.85f);
+		Assert.Equal(1, below30);
+		Assert.Equal(1, below20);
+
+		water.IncrementSliderValue(max * 0.3f);
+		water.DecrementSliderValue(max * 0.3f);
+		Assert.Equal(2, below30);
+		Assert.Equal(2, below20);
+	}
+
+	[Fact]
 	public void DrinkingAtTheWaterRefillsIt()
 	{
 		StartOffline();
@@ -54,6 +75,13 @@ public class SurvivalTests : GameTest
 		Player.transform.position += new Vector3(10f, 0f, 0f);
 		Wait(0.5f);
 		Assert.True(Vector3.Distance(guard.transform.position, Player.transform.position) < 3f);
+		Press("DropDownPressed");
+		Wait(0.5f);
+		// A body with no pick-up point is held at its eat position in the grip.
+		guard.GetComponent<EnemyEatTransform>().pickUpRefPoint = null;
+		Press("PickUpPressed");
+		Assert.Equal(Player.foodPickupLocation, guard.transform.parent);
+		Assert.Equal(Vector3.zero, guard.transform.localPosition);
 		Press("DropDownPressed");
 		Wait(0.5f);
 		UI.DepleteHunger();

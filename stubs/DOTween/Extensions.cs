@@ -1,8 +1,8 @@
 // Stand-in for DOTween's extension methods (DG.Tweening: TweenSettingsExtensions, TweenExtensions,
 // ShortcutExtensions, DOTweenModuleUI): the settings the game chains on a tween, Append, Kill, and
 // the shortcuts that tween a real value (a Transform's localScale, a RectTransform's
-// anchoredPosition, the alpha of an Image's or a Text's color). DOKill kills a target's tweens,
-// with the sequences that hold one.
+// anchoredPosition, the alpha of an Image's or a Text's color). DOKill kills the tweens whose
+// target is the object; a tween appended to a sequence is the sequence's, not found by it.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -32,6 +32,13 @@ namespace DG.Tweening
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
 		{
 			if (t != null) t.onComplete = action;
+			return t;
+		}
+
+		/// <summary>The object DOKill finds the tween by.</summary>
+		public static T SetTarget<T>(this T t, object target) where T : Tween
+		{
+			if (t != null) t.target = target;
 			return t;
 		}
 

@@ -69,7 +69,7 @@ namespace DG.Tweening
 			return !ReferenceEquals(o, null) && o == null;
 		}
 
-		internal virtual bool HasTarget(object t) { return target != null && ReferenceEquals(target, t); }
+		internal bool HasTarget(object t) { return target != null && ReferenceEquals(target, t); }
 
 		internal void FireComplete()
 		{
@@ -179,13 +179,6 @@ namespace DG.Tweening
 		{
 			foreach (Item item in items)
 				if (item.tween.TargetDestroyed()) return true;
-			return false;
-		}
-
-		internal override bool HasTarget(object t)
-		{
-			foreach (Item item in items)
-				if (item.tween.HasTarget(t)) return true;
 			return false;
 		}
 	}
