@@ -57,8 +57,11 @@ public static class AnimationExtensions
         // We can rely on the built in play system: Unity will use Time.timeScale to timeslice the animation
         else
         {
-            // In this branch the coroutine returns at once and onComplete is never called.
+            // onComplete is called once the clip has played for its length in scaled time.
             animation.Play(clipName);
+            yield return new WaitForSeconds(animation[clipName].length);
+            if (onComplete != null)
+                onComplete();
         }
     }
 }

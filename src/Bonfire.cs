@@ -110,7 +110,7 @@ public class Bonfire : MonoBehaviour
 			if (cutSceneCamera) {
 				cutSceneCamera.gameObject.SetActive (true);
 				// Puts the cutscene camera above the bonfire, looking at it for 2 s.
-				cutSceneCamera.transform.position = transform.TransformPoint (transform.forward + new Vector3 (0f, 4f, 1f));
+				cutSceneCamera.transform.position = transform.TransformPoint (Vector3.forward + new Vector3 (0f, 4f, 1f));
 				cutSceneCamera.transform.LookAt (transform);
 				Invoke ("CompleteQuest", 2f);
 			} else {

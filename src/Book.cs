@@ -128,7 +128,7 @@ public class Book : MonoBehaviour
 			cutSceneCamera.gameObject.SetActive (true);
 			// Camera sits one unit in front and one up in the book's local space, looking at the
 			// book. The object is destroyed 2 s later, while the spin tween is still running.
-			cutSceneCamera.transform.position = transform.TransformPoint (transform.forward + new Vector3 (0, 1, 0));
+			cutSceneCamera.transform.position = transform.TransformPoint (Vector3.forward + new Vector3 (0, 1, 0));
 			cutSceneCamera.transform.LookAt (transform);
 
 			Invoke ("DestroySelf", 2f);

@@ -105,7 +105,7 @@ public class Chest : MonoBehaviour {
 			cutSceneCamera.gameObject.SetActive(true);
 			// Places the camera above and in front of the chest in its local space, 4 units up and
 			// about 2 forward.
-			cutSceneCamera.transform.position = transform.TransformPoint(transform.forward+new Vector3(0f,4f,1f));
+			cutSceneCamera.transform.position = transform.TransformPoint(Vector3.forward+new Vector3(0f,4f,1f));
 			cutSceneCamera.transform.LookAt(transform);
 			// The unlock is recorded only after the cutscene; with no cutscene camera it happens
 			// immediately.

@@ -194,6 +194,7 @@ public class CutsceneManager : MonoBehaviour {
 
         if (CurrentCutscene != null)
         {
+            if (CutsceneOverlay != null) CutsceneOverlay.gameObject.SetActive(false);
             Destroy(CurrentCutscene.gameObject);
             CurrentCutscene = null;
         }

@@ -120,7 +120,7 @@ public class EnemyGenerator : MonoBehaviour {
             }
 
             loops++;
-            if (loops > 3) {
+            if (loops > 3 && foundEnemyType) {
 
                 newEnemy = null;
                 break;
@@ -155,7 +155,7 @@ public class EnemyGenerator : MonoBehaviour {
                     var data = caveEnemiesData[i];
                     sum += data.maxCount;
 
-                    if (pick < sum) {
+                    if (pick <= sum) {
                         type = data.prefab.type;
                         break;
                     }
@@ -168,7 +168,7 @@ public class EnemyGenerator : MonoBehaviour {
                     var data = enemiesData[i];
                     sum += data.maxCount;
 
-                    if (pick < sum) {
+                    if (pick <= sum) {
                         type = data.prefab.type;
                         break;
                     }

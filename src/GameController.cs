@@ -134,7 +134,7 @@ public class GameController : MonoBehaviour
 
         collectedCurrency = 0;
         battleWonCount = 0;
-        adventuresCompleteBonus = 0;
+        adventuresCompleteBonus = Controller.GetAdventuresData().BonusValue();
         achLabelShowCount = 0;
         helpLabelShowCount = 0;
 
@@ -196,7 +196,7 @@ public class GameController : MonoBehaviour
         // a destroyed object.
         CancelInvoke();
 
-        if (sharedInstance != null)
+        if (sharedInstance == this)
         {
             Destroy(sharedInstance);
         }

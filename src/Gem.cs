@@ -100,7 +100,7 @@ public class Gem : MonoBehaviour
 		{
 			cutSceneCamera.gameObject.SetActive(true);
 			// The camera sits one unit above and about one in front of the gem in local space.
-			cutSceneCamera.transform.position = transform.TransformPoint(transform.forward+new Vector3(0f,1f,0));
+			cutSceneCamera.transform.position = transform.TransformPoint(Vector3.forward+new Vector3(0f,1f,0));
 			cutSceneCamera.transform.LookAt(transform);
 			Invoke("DestroySelf",2f);
 		}

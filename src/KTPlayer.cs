@@ -121,7 +121,6 @@ public class KTPlayer : MonoBehaviour
 		SetupAudioSources();
 		rotationTargetEnemy = null;
 		IncreaseDrag();
-		SetGroundedPos(false);
 
 		int playerLevel = Controller.GetLevel();
 
@@ -149,6 +148,7 @@ public class KTPlayer : MonoBehaviour
 		// The model's authored height becomes the grounded target, replacing the inspector value,
 		// so later grounding lerps back to where the model started.
 		groundedModelYPos = model.transform.localPosition.y;
+		SetGroundedPos(false);
 
 		// Registration is delayed so the game controller's sound manager exists first; OnDestroy
 		// unregisters even if this has not run yet, which a delegate removal tolerates.

@@ -237,7 +237,7 @@ public class Nymph : MonoBehaviour {
 				cutSceneCamera.gameObject.SetActive(true);
 				// The camera is placed about 4 up and 4 forward in local space, further back than
 				// for chests.
-				cutSceneCamera.transform.position = transform.TransformPoint(transform.forward+new Vector3(0f,4f,3f));
+				cutSceneCamera.transform.position = transform.TransformPoint(Vector3.forward+new Vector3(0f,4f,3f));
 				cutSceneCamera.transform.LookAt(transform);
 				
 				// If the nymph leaves the screen during flight first, DestroySelf can run twice;

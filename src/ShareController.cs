@@ -89,7 +89,11 @@ public class ShareController : MonoBehaviour {
 				                     jo,
 				                     gameObject.name,
 				                     imagePath);
+				jo.Dispose();
+				jc.Dispose();
 			}
+			mImageUriObject.Dispose();
+			uriDash.Dispose();
 		}
 	}
 }

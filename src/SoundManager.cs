@@ -353,8 +353,10 @@ public class SoundManager : MonoBehaviour {
 	}
 	
 	public void PlayGameWonSound() {
-		// Replaces winSource without stopping an earlier loop, so a second call leaves the first
-		// loop running. The loop is stopped after three clip lengths.
+		// An earlier loop and its timer are stopped first. The loop is stopped after three clip
+		// lengths.
+		CancelInvoke("StopWinSound");
+		StopWinSound();
 		winSource = PlayWinTempSource(gameWonClip);
 
 		float duration = gameWonClip.length;
