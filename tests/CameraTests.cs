@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 26, 27 and 30: the maps, the first-time tips and the camera.</summary>
+/// <summary>The maps, the first-time tips and the camera.</summary>
 public class CameraTests : GameTest
 {
 	[Fact]

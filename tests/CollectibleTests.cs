@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 13 and 19: what the player collects is paid, saved, ticked and stays gone.</summary>
+/// <summary>What the player collects is paid, saved, ticked and stays gone.</summary>
 public class CollectibleTests : GameTest
 {
 	[Fact]

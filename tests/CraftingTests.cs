@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 14: a magic takes a book, a potion and an ingredient; a tattoo a key and a chest.</summary>
+/// <summary>A magic takes a book, a potion and an ingredient; a tattoo a key and a chest.</summary>
 public class CraftingTests : GameTest
 {
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Job 28: the stories and the CinemaDirector sequences play and return to the game.</summary>
+/// <summary>The stories and the CinemaDirector sequences play and return to the game.</summary>
 public class CutsceneTests : GameTest
 {
 	static string Scene { get { return SceneManager.GetActiveScene().name; } }

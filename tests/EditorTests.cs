@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 15: the character editor's options, shown and chosen through KTToggle.</summary>
+/// <summary>The character editor's options, shown and chosen through KTToggle.</summary>
 public class EditorTests : GameTest
 {
 	static KTToggle Option(int i) { return Game.characterEditor.optionToggles[i]; }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5, 6 and 17: fighting enemies, being bitten, and bosses.</summary>
+/// <summary>Fighting enemies, being bitten, and bosses.</summary>
 public class EnemyTests : GameTest
 {
 	static void KillEveryBoss()

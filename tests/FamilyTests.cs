@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 16: the family joins, helps in a fight, and has a cub.</summary>
+/// <summary>The family joins, helps in a fight, and has a cub.</summary>
 public class FamilyTests : GameTest
 {
 	[Fact]

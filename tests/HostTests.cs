@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 1 and 29, and the host's commands as a player types them.</summary>
+/// <summary>The start, the model viewer, and the host's commands as a player types them.</summary>
 public class HostTests : GameTest
 {
 	[Fact]

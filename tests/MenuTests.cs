@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 12, 22, 23 and 25: rewards and ads, settings, the flow between screens, and social links.</summary>
+/// <summary>Rewards and ads, settings, the flow between screens, and social links.</summary>
 public class MenuTests : GameTest
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 20: the online match from the PlayOnline button, with the Photon stand-in as the room server.</summary>
+/// <summary>The online match from the PlayOnline button, with the Photon stand-in as the room server.</summary>
 public class OnlineTests : GameTest
 {
 	void PressPlayOnline()

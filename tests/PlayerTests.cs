@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 2 to 4 and 11: the offline start, moving, jumping, attacking and the spells.</summary>
+/// <summary>The offline start, moving, jumping, attacking and the spells.</summary>
 public class PlayerTests : GameTest
 {
 	static Enemy Ahead(Enemy prefab, float distanceAhead)

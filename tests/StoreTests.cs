@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 24: the store answers unpaid; only the test's own approval grants a purchase.</summary>
+/// <summary>The store answers unpaid; only the test's own approval grants a purchase.</summary>
 public class StoreTests : GameTest
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 18: offline, half the boxes hold a surprise; touching one gives it.</summary>
+/// <summary>Offline, half the boxes hold a surprise; touching one gives it.</summary>
 public class SurpriseTests : GameTest
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 7 to 9: the meters, drinking, and eating or carrying what was hunted.</summary>
+/// <summary>The meters, drinking, and eating or carrying what was hunted.</summary>
 public class SurvivalTests : GameTest
 {
 	[Fact]
