@@ -71,10 +71,10 @@ public static class Controller
 	const string currencyKey="Mlksdlasksalklk";
 	const string totalCurrencyKey="Tkasldasjdasj";
 
-	const string strengthUpgradePrice="Spdasl;dsalksadkl";
-	const string speedUpgradePrice="St;dsalksadkl";
-	const string staminaUpgradePrice="Sm;dsalksadkl";
-	const string attackUpgradePrice="AGDLalsk-popo";
+	const string strengthUpgradePriceKey="Spdasl;dsalksadkl";
+	const string speedUpgradePriceKey="St;dsalksadkl";
+	const string staminaUpgradePriceKey="Sm;dsalksadkl";
+	const string attackUpgradePriceKey="AGDLalsk-popo";
 	const string rainKey="Rkawldsak";
 	const string playerAttackKey="PAalsdkasldjsa";
 
@@ -493,7 +493,7 @@ public static class Controller
 	private static bool AreAllLogsTouched(){
 		bool allTouched=true;
 		// The player's logs 1..4 are stored with family -1. After that, logs 1..4 of mate families
-		// 1..4 are checked. The inner break only leaves the current family's loop.
+		// 1..4 are checked. The inner break only leaves the current log's loop.
 		for(int i=0;i<4;i++){
 			if(!IsLogTouched(Constants.LogOwner.kOwnerPlayer,i+1,-1)){
 				allTouched=false;
@@ -501,9 +501,9 @@ public static class Controller
 			}
 		}
 		if(allTouched){
-			for(int family=0;family<4;family++){
-				for(int log=0;log<4;log++){
-					if(!IsLogTouched(Constants.LogOwner.kOwnerPlayerMate,family+1,log+1)){
+			for(int log=0;log<4;log++){
+				for(int family=0;family<4;family++){
+					if(!IsLogTouched(Constants.LogOwner.kOwnerPlayerMate,log+1,family+1)){
 						allTouched=false;
 						break;
 					}
@@ -702,9 +702,9 @@ public static class Controller
 	/// The offset is added to the current time, so a positive value records a later lay time. The
 	/// hatch time is always recomputed from this lay time, which keeps the two values consistent.
 	/// </summary>
-	public static void SetEggLayTime(int eggNumber,int timeToDeduct=0){
+	public static void SetEggLayTime(int eggNumber,int timeOffset=0){
 		string key=eggTimeKey+eggNumber;
-		int layTime=GetCurrentTime()+timeToDeduct;
+		int layTime=GetCurrentTime()+timeOffset;
 		SetValue(key,layTime);
 		SetEggHatchTime(eggNumber,layTime);
 	}
@@ -865,19 +865,19 @@ public static class Controller
 	}
 
 	public static int GetStrengthUpgradePrice(){
-		return GetValue(strengthUpgradePrice);
+		return GetValue(strengthUpgradePriceKey);
 	}
 
 	public static int GetSpeedUpgradePrice(){
-		return GetValue(speedUpgradePrice);
+		return GetValue(speedUpgradePriceKey);
 	}
 
 	public static int GetAttackUpgradePrice(){
-		return GetValue(attackUpgradePrice);
+		return GetValue(attackUpgradePriceKey);
 	}
 
 	public static int GetStaminaUpgradePrice(){
-		return GetValue(staminaUpgradePrice);
+		return GetValue(staminaUpgradePriceKey);
 	}
 
 	public static int GetStrengthPoints(){
@@ -1199,19 +1199,19 @@ public static class Controller
 	}
 
 	private static void UpdateStrengthUpgradePrice(){
-		DoubleAmount(strengthUpgradePrice,GetStrengthUpgradePrice());
+		DoubleAmount(strengthUpgradePriceKey,GetStrengthUpgradePrice());
 	}
 
 	private static void UpdateStaminaUpgradePrice(){
-		DoubleAmount(staminaUpgradePrice,GetStaminaUpgradePrice());
+		DoubleAmount(staminaUpgradePriceKey,GetStaminaUpgradePrice());
 	}
 
 	private static void UpdateSpeedUpgradePrice(){
-		DoubleAmount(speedUpgradePrice,GetSpeedUpgradePrice());
+		DoubleAmount(speedUpgradePriceKey,GetSpeedUpgradePrice());
 	}
 
 	private static void UpdateAttackpgradePrice(){
-		DoubleAmount(attackUpgradePrice,GetAttackUpgradePrice());
+		DoubleAmount(attackUpgradePriceKey,GetAttackUpgradePrice());
 	}
 
 	/// <summary>
@@ -1326,8 +1326,7 @@ public static class Controller
 	/// </summary>
 	public static int GetCurrentTime(){
 		DateTime epoch=new DateTime(1970,1,1,0,0,0,DateTimeKind.Utc);
-		int seconds=(int)(DateTime.UtcNow-epoch).TotalSeconds;
-		return seconds;
+		return (int)(DateTime.UtcNow-epoch).TotalSeconds;
 	}
 
 	public static Constants.AdventuresData GetAdventuresData(){
