@@ -549,13 +549,11 @@ public class GameController : MonoBehaviour
         // levels shows one alert.
         if (level > prevLevel)
         {
-            int time = 5;
-            string text = "Level Up";
             prevLevel = level;
 
             soundManager.PlayLevelUpSound();
 
-            ShowAchNotification(text, time);
+            ShowAchNotification("Level Up", 5);
         }
 
         // In battles every positive reward counts as one won fight; the third ends the match as
@@ -622,7 +620,7 @@ public class GameController : MonoBehaviour
         else
         {
             // Adventure number stops increasing at 12; replaying then reloads the last adventure.
-            if (Controller.adventureNumber < 12)
+            if (Controller.adventureNumber < Controller.maxAdventures)
             {
                 Controller.adventureNumber++;
             }
@@ -992,9 +990,9 @@ public class GameController : MonoBehaviour
     public void InitializePlayer()
     {
         // The prefab is loaded only for its position; the clone is placed there at unit scale.
-        KTPlayer player = (KTPlayer)Resources.Load("Player", typeof(KTPlayer));
-        KTPlayer playerClone = Instantiate(player);
-        playerClone.transform.position = player.transform.position;
+        KTPlayer playerPrefab = (KTPlayer)Resources.Load("Player", typeof(KTPlayer));
+        KTPlayer playerClone = Instantiate(playerPrefab);
+        playerClone.transform.position = playerPrefab.transform.position;
         playerClone.transform.localScale = Vector3.one;
 
         // Network components are removed so the offline clone is not synced through Photon.

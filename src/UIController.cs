@@ -328,8 +328,7 @@ public class UIController : MonoBehaviour
 
 	void UpdatePlayerUI ()
 	{
-		string name = Controller.GetUserName ();
-		nameField.text = name;
+		nameField.text = Controller.GetUserName ();
 
 		if (levelText != null)
 			levelText.text = Controller.GetLevel ().ToString ();
@@ -386,15 +385,15 @@ public class UIController : MonoBehaviour
 
 		// These labels must match the prices charged in the Purchase methods below: 2000, 4000 and
 		// 2000 for ice ball and lightening too.
-		invincibilityButtonText.text = 2000.ToString () + " AP";
-        fireballButtonText.text = 4000.ToString() + " AP";
-        iceBallButtonText.text = 2000.ToString() + " AP";
-        lighteningButtonText.text = 2000.ToString () + " AP";
+		invincibilityButtonText.text = Controller.invincibilityPrice.ToString () + " AP";
+        fireballButtonText.text = Controller.fireballPrice.ToString() + " AP";
+        iceBallButtonText.text = Controller.iceBallPrice.ToString() + " AP";
+        lighteningButtonText.text = Controller.lighteningBoltPrice.ToString () + " AP";
 
-		removeAdsBonusPointsText.text = 2000 + " AP";
+		removeAdsBonusPointsText.text = Controller.removeAdsBonusPoints + " AP";
 		freeVideoBonusPointsText.text = Controller.GetRewardVideoValue () + " AP";
-		inApp1PointsText.text = 30000 + " AP";
-		inApp2PointsText.text = 99000 + " AP";
+		inApp1PointsText.text = Controller.inApp1Points + " AP";
+		inApp2PointsText.text = Controller.inApp2Points + " AP";
 
 		int numInvincibilities = Controller.GetInvincibilites ();
         int numIceBalls = Controller.GetIceBalls ();
@@ -575,14 +574,14 @@ public class UIController : MonoBehaviour
 	public void UpdateGameplayCurrencyText (int collectedCurrency)
 	{
 		int totalCurrency = Controller.GetTotalCurrency ();
-		int maxCurrency = Controller.GetLevel () * 1000;
+		int maxCurrency = Controller.GetLevel () * Controller.levelIncrementScore;
 		currencyText.text = totalCurrency + "/" + maxCurrency;
 
-		float a = maxCurrency - 1000;
-		float b = maxCurrency;
-		float c = totalCurrency;
+		float levelStartCurrency = maxCurrency - Controller.levelIncrementScore;
+		float levelEndCurrency = maxCurrency;
+		float currentCurrency = totalCurrency;
 
-		levelProgressSlider.fillAmount = (c - a) / (b - a);
+		levelProgressSlider.fillAmount = (currentCurrency - levelStartCurrency) / (levelEndCurrency - levelStartCurrency);
 	}
 
 	/// <summary>
@@ -991,8 +990,7 @@ public class UIController : MonoBehaviour
 
 	public void ShowRewardedVideo ()
 	{
-		bool showRewardedVideo = AdManager.ShowRewardedVideo ();
-		if (showRewardedVideo)
+		if (AdManager.ShowRewardedVideo ())
 		{
 			AdManager.RegisterRewardVideoCompletion (RewardedVideoComplete);
 			// In the editor and on desktop no ad callback arrives, so the reward is credited at
