@@ -207,7 +207,7 @@ public class CutsceneManager : MonoBehaviour {
         currentEndCallback = endCallback;
 
         // instantiate the cutscene 
-        var cutsceneGo = (GameObject)Instantiate(cutscenePrefab.gameObject);
+        var cutsceneGo = Instantiate(cutscenePrefab.gameObject);
 
         // update the transform of the cutscene root
         if (parent != null)

@@ -17,7 +17,7 @@ public class FamilyController : MonoBehaviour {
 
 	public void ShowCub()
 	{
-		var cub = Instantiate(cubPrefab) as GameObject;
+		var cub = Instantiate(cubPrefab);
 		cub.transform.localScale = cubPrefab.transform.localScale;
 		// Puts the cub one unit to the player's left, facing the same way.
 		cub.transform.position = GameController.SharedController().player.transform.TransformPoint(new Vector3(-1f,0f, 0f));
@@ -51,7 +51,7 @@ public class FamilyController : MonoBehaviour {
 
 	void CreateFamilyMember(int currFamilyNumber)
 	{
-		FamilyMember fm = Instantiate(familyPrefab) as FamilyMember;
+		FamilyMember fm = Instantiate(familyPrefab);
 		fm.familyNumber = currFamilyNumber;
 		fm.name = "FamilyMember_"+currFamilyNumber;
 
@@ -69,12 +69,12 @@ public class FamilyController : MonoBehaviour {
 
 	void CreateSittingCub()
 	{
-		GameObject go = Instantiate(cubPrefab) as GameObject;
+		GameObject go = Instantiate(cubPrefab);
 		Cub cub = go.GetComponent<Cub>();
 		cub.transform.localScale = cubPrefab.transform.localScale;
 		cub.Init();
 
-		FamilyMember fm = Instantiate(familyPrefab) as FamilyMember;
+		FamilyMember fm = Instantiate(familyPrefab);
 		fm.familyNumber = 4;
 		// Cub members are half the size of the family prefab.
 		fm.transform.localScale = familyPrefab.transform.localScale*0.5f;
@@ -84,7 +84,7 @@ public class FamilyController : MonoBehaviour {
 	void CreateFollowingCub()
 	{
 		int currFamilyNumber = 4;
-		FamilyMember fm = Instantiate(familyPrefab) as FamilyMember;
+		FamilyMember fm = Instantiate(familyPrefab);
 		fm.familyNumber = currFamilyNumber;
 		fm.transform.localScale = familyPrefab.transform.localScale*0.5f;
 		fm.name = "FamilyMember_"+currFamilyNumber;

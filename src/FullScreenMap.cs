@@ -85,7 +85,7 @@ public class FullScreenMap : MonoBehaviour
             targetPosition.y = 0.0f;
             Vector3 OffSet = mapItems[i].OffSet;
 
-            bl_IconItem icon = Instantiate(buttonItemPrefab) as bl_IconItem;
+            bl_IconItem icon = Instantiate(buttonItemPrefab);
             icon.GetComponent<Image>().sprite = Icon;
             // Icons are drawn 1.25 times their minimap size.
             icon.GetComponent<RectTransform>().sizeDelta = (Vector2.one * Size) * 1.25f;

@@ -81,7 +81,7 @@ public class SpecialEffectEnemy : MonoBehaviour // this script gets placed on th
     {
         if (targetTransform)
         {
-            var effect = Instantiate(specialEffect) as GameObject;
+            var effect = Instantiate(specialEffect);
             effect.transform.localScale = Vector3.one;
             effect.transform.position = specialEffectOriginator.position;
             effect.transform.LookAt(targetTransform);

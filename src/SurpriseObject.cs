@@ -55,7 +55,7 @@ public class SurpriseObject : MonoBehaviour
 					// Picks one enemy prefab at random; an empty enemies array makes Random.Range
 					// return 0 and the index throws.
 					Enemy enemy = data.enemies[Random.Range(0, data.enemies.Length)];
-					Enemy giantEnemy = (Enemy)Instantiate(enemy, this.transform.parent);
+					Enemy giantEnemy = Instantiate(enemy, this.transform.parent);
 					// Instantiate under a parent keeps the world transform, so the prefab's own
 					// scale is copied back explicitly.
 					giantEnemy.transform.localScale = enemy.transform.localScale;
@@ -75,7 +75,7 @@ public class SurpriseObject : MonoBehaviour
 				case SurpriseItemType.kFreePoints:
 					// Free points are handed out through the spawned nymph rather than directly,
 					// so no notification is shown here.
-					Nymph nymph = (Nymph)Instantiate(data.nymph, this.transform.parent);
+					Nymph nymph = Instantiate(data.nymph, this.transform.parent);
 					nymph.transform.localScale = data.nymph.transform.localScale;
 					nymph.transform.position = this.transform.position;
 					nymph.freePoints = data.val;

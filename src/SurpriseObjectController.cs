@@ -61,16 +61,16 @@ public class SurpriseObjectController : MonoBehaviour
 		// Vector3.zero marks a missed raycast, so a real hit exactly at the origin is also
 		// skipped.
 		if (pos1 != Vector3.zero) {
-			SurpriseObject item = (SurpriseObject)Instantiate(surpriseObjPrefab, pos1 + new Vector3(0, 0.5f, 0), Quaternion.identity);
+			SurpriseObject item = Instantiate(surpriseObjPrefab, pos1 + new Vector3(0, 0.5f, 0), Quaternion.identity);
 			AssignRandomMagicItem(item);
 		}
 		if (pos2 != Vector3.zero) {
-			SurpriseObject item = (SurpriseObject)Instantiate(surpriseObjPrefab, pos2 + new Vector3(0, 0.5f, 0), Quaternion.identity);
+			SurpriseObject item = Instantiate(surpriseObjPrefab, pos2 + new Vector3(0, 0.5f, 0), Quaternion.identity);
 			AssignRandomMagicItem(item);
 		}
 	}
 
-	private void AssignRandomMagicItem(SurpriseObject obj)
+	private void AssignRandomMagicItem(SurpriseObject item)
 	{
 		SurpriseItemType type = SurpriseItemType.kMagicFireball;
 
@@ -86,7 +86,7 @@ public class SurpriseObjectController : MonoBehaviour
 			type = SurpriseItemType.kMagicThunderbolt;
 		}
 		SurpriseData data = new SurpriseData(type);
-		obj.Init(data);
+		item.Init(data);
 	}
 }
 

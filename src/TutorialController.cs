@@ -49,7 +49,7 @@ public class TutorialController : MonoBehaviour
 			if (shouldPauseGame && GameController.SharedController()) {
 				GameController.SharedController().PauseGame(true);
 			}
-			TutorialView tutorialView = (TutorialView)Instantiate(tutorialViewPrefab);
+			TutorialView tutorialView = Instantiate(tutorialViewPrefab);
 			tutorialView.transform.parent = mainCanvasTransform;
 			tutorialView.Init(value, "Okay");
 			// Marked as shown as soon as it opens, so closing the app early does not show it
