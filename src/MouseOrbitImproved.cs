@@ -7,36 +7,25 @@ public class MouseOrbitImproved : MonoBehaviour
     public Transform target;
     private float x;
     private float y;
-    public float xSpeed;
-    public float ySpeed;
-    public float yMinLimit;
-    public float yMaxLimit;
-    public float distanceMin;
-    public float distanceMax;
-    private float distance;
-
-    public MouseOrbitImproved()
-    {
-        this.xSpeed = 120f;
-        this.ySpeed = 120f;
-        this.yMinLimit = -20f;
-        this.yMaxLimit = 80f;
-        this.distanceMin = 0.5f;
-        this.distanceMax = 15f;
-        this.distance = 5f;
-    }
+    public float xSpeed = 120f;
+    public float ySpeed = 120f;
+    public float yMinLimit = -20f;
+    public float yMaxLimit = 80f;
+    public float distanceMin = 0.5f;
+    public float distanceMax = 15f;
+    private float distance = 5f;
 
     private void Start()
     {
 		if(GameController.SharedController()) {
-			GameController.SharedController().onInitPlayer += new System.Action(OnPlayerInit);
+			GameController.SharedController().onInitPlayer += OnPlayerInit;
 		}
     }
 
 	private void OnPlayerInit()
 	{
         // Unsubscribes so the target is looked up only once, on the first player init.
-        GameController.SharedController().onInitPlayer -= new System.Action(OnPlayerInit);
+        GameController.SharedController().onInitPlayer -= OnPlayerInit;
         // FindChild returns null if the child path is missing, and Orbit would then fail on
         // target.position.
         this.target = GameController.SharedController().player.transform.FindChild("AttackCheckCollider").FindChild("CameraCenter");
@@ -64,11 +53,11 @@ public class MouseOrbitImproved : MonoBehaviour
         // degrees before clamping to yMinLimit..yMaxLimit.
         this.y -= yValue * this.ySpeed * 0.02f;
         this.y = ClampAngle(this.y, this.yMinLimit, this.yMaxLimit);
-        Quaternion quaternion = Quaternion.Euler(this.y, this.x, 0f);
-        Vector3 vector = new Vector3(0f, 0f, -this.distance);
-        Vector3 vector2 = (Vector3)(quaternion * vector) + this.target.position;
-        base.transform.rotation = quaternion;
-        base.transform.position = vector2;
+        Quaternion rotation = Quaternion.Euler(this.y, this.x, 0f);
+        Vector3 offset = new Vector3(0f, 0f, -this.distance);
+        Vector3 position = rotation * offset + this.target.position;
+        base.transform.rotation = rotation;
+        base.transform.position = position;
     }
 
     /// <summary>
