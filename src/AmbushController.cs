@@ -22,25 +22,25 @@ public class AmbushController : MonoBehaviour
 		// Three equal bands of 0..14: 0-4 uses the start value, 5-9 the gap between end and start,
 		// 10-14 the end value. With 1 and 3 that is 1, 2 or 3 minutes.
 		int randVal = Random.Range(0, 15);
-		float naTime = this.ambushStartingTimeRange;
+		float intervalMinutes = this.ambushStartingTimeRange;
 		if (randVal < 5) {
-			naTime = this.ambushStartingTimeRange;
+			intervalMinutes = this.ambushStartingTimeRange;
 		} else if (randVal < 10) {
-			naTime = ambushEndingTimeRange - ambushStartingTimeRange;
+			intervalMinutes = ambushEndingTimeRange - ambushStartingTimeRange;
 		} else {
-			naTime = ambushEndingTimeRange;
+			intervalMinutes = ambushEndingTimeRange;
 		}
 
 		// Minutes become seconds and the same interval repeats until this object is destroyed.
 		// Each call adds another repeating schedule.
-		InvokeRepeating("CreateAmbush", naTime * 60f, naTime * 60f);
+		InvokeRepeating("CreateAmbush", intervalMinutes * 60f, intervalMinutes * 60f);
 	}
 
 	private void CreateAmbush ()
 	{
 		// ambushEnemyPrefabs must not be empty.
-		int rv = Random.Range (0, ambushEnemyPrefabs.Length);
-		Enemy enemy = Instantiate (ambushEnemyPrefabs [rv]) as Enemy;
+		int prefabIndex = Random.Range (0, ambushEnemyPrefabs.Length);
+		Enemy enemy = Instantiate (ambushEnemyPrefabs [prefabIndex]);
 		enemy.isColliderTriggerEnemy = true;
 		enemy.canColliderTriggerEnemyBeAttacked = true;
 		enemy.isAmbushEnemy = true;
@@ -58,12 +58,12 @@ public class AmbushController : MonoBehaviour
 		GameController.SharedController ().ShowAchNotification (ambushName, 12);
 		GameController.SharedController ().soundManager.PlayAmbushSound ();
 
-		float forwarDistance = -0.5f;
+		float sideDistance = -0.5f;
 		float placementDifference = GameController.SharedController().enemyGenerator.placementDifference * 0.5f;
 
 		// Local offset (-0.5, 0, -1) times half placementDifference puts the enemy behind the
 		// player. With placementDifference 10 that is (-2.5, 0, -5).
-		Vector3 spawnPos = GameController.SharedController ().player.transform.TransformPoint (new Vector3(forwarDistance, 0, -1) * placementDifference);
+		Vector3 spawnPos = GameController.SharedController ().player.transform.TransformPoint (new Vector3(sideDistance, 0, -1) * placementDifference);
 		// Start high and drop onto the first thing the downward ray hits. With no hit the enemy
 		// stays at height 180.
 		spawnPos.y = 180;

@@ -13,9 +13,9 @@ public class BackAndForth : MonoBehaviour
 	{
 		RectTransform tform = GetComponent<RectTransform>();
 		Vector2 pointA = tform.anchoredPosition;
-		float speed = 0.5f;
+		float duration = 0.5f;
 		Sequence mySequence = DOTween.Sequence();
-		mySequence.Append(tform.DOAnchorPos(pointB, speed)).Append(tform.DOAnchorPos(pointA, speed)).SetEase(Ease.Linear).SetLoops(-1);
+		mySequence.Append(tform.DOAnchorPos(pointB, duration)).Append(tform.DOAnchorPos(pointA, duration)).SetEase(Ease.Linear).SetLoops(-1);
 		// Starts hidden; Activate shows it for 4 seconds. The tween keeps running while the object
 		// is inactive.
 		Deactivate();

@@ -98,12 +98,12 @@ public class Bonfire : MonoBehaviour
 
 			fireObj.SetActive (true); 
 
-			AudioSource sStartSource = GetAudioSource (bonFireStartClip, false, false);
-			sStartSource.Play ();
+			AudioSource startSource = GetAudioSource (bonFireStartClip, false, false);
+			startSource.Play ();
 			// bonFireStartClip must be set. The loop starts as the start source is removed, at the
 			// end of the clip.
-			Destroy (sStartSource, sStartSource.clip.length);
-			Invoke ("PlayLoopingSound", sStartSource.clip.length);
+			Destroy (startSource, startSource.clip.length);
+			Invoke ("PlayLoopingSound", startSource.clip.length);
 
 			DestroyMiniMapItem ();
 

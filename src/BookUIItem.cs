@@ -11,7 +11,7 @@ public class BookUIItem : MonoBehaviour
 
 	void OnEnable ()
 	{
-		bool book = Controller.IsBookUnlocked (type);
-		GetComponent<Toggle>().isOn = book;
+		bool isUnlocked = Controller.IsBookUnlocked (type);
+		GetComponent<Toggle>().isOn = isUnlocked;
 	}
 }

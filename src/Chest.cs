@@ -76,27 +76,27 @@ public class Chest : MonoBehaviour {
 		// two-second cutscene.
 		GetComponent<Collider>().enabled = false;
 		
-		string chestType = string.Empty;
+		string chestName = string.Empty;
 		switch(type)
 		{
 		case ChestType.kBlue :
-			chestType = "Blue";
+			chestName = "Blue";
 			break;
 		case ChestType.kGreen :
-			chestType = "Green";
+			chestName = "Green";
 			break;
 		case ChestType.kRed :
-			chestType = "Red";
+			chestName = "Red";
 			break;
 		case ChestType.kWood :
-			chestType = "Wood";
+			chestName = "Wood";
 			break;
 		}
 		
-		chestType += " Chest";
+		chestName += " Chest";
 		
 		GameController.SharedController().soundManager.PlayChestSound();
-		GameController.SharedController().ShowAchNotification(chestType+" Collected!",20);
+		GameController.SharedController().ShowAchNotification(chestName+" Collected!",20);
 		
 		cutSceneCamera = GameController.SharedController().cutSceneCamera;
 		DestroyMiniMapItem();

@@ -45,21 +45,21 @@ public class Cub : MonoBehaviour {
 	public void UpdateTexture ()
 	{
 		// Slot 4 is the same family number the controller uses for the cub.
-		int currChestIndex = Controller.GetTextureIndex(4);
+		int textureIndex = Controller.GetTextureIndex(familyNumber);
 
 		for(int i=0; i<meshRenderers.Length; i++)
 		{
-			meshRenderers[i].material = GameController.SharedController().characterEditor.mats[currChestIndex];
+			meshRenderers[i].material = GameController.SharedController().characterEditor.mats[textureIndex];
 		}
 	}
 
 	public void UpdateTatoo()
 	{
-		int matIndex = Controller.GetTatooIndex(4);
+		int tatooIndex = Controller.GetTatooIndex(familyNumber);
 		for(int i=0; i<meshRenderers.Length; i++)
 		{
 			// Each renderer needs at least tatooMatIndex plus one materials.
-			meshRenderers[i].materials[tatooMatIndex].mainTexture = GameController.SharedController().characterEditor.tatooTextures[matIndex];
+			meshRenderers[i].materials[tatooMatIndex].mainTexture = GameController.SharedController().characterEditor.tatooTextures[tatooIndex];
 		}
 	}
 }

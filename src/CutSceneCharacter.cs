@@ -317,11 +317,11 @@ public class CutSceneCharacter : MonoBehaviour {
 		// A dropping flyer starts with the object already held, and flies toward a new empty
 		// object placed at the object's starting pose.
 		if (sceneType == CutSceneType.kDropping && animType == AnimType.kFly) {
-			Transform temp = new GameObject().transform;
-			temp.position = targetTransform1.position;
-			temp.eulerAngles = targetTransform1.eulerAngles;
+			Transform startPose = new GameObject().transform;
+			startPose.position = targetTransform1.position;
+			startPose.eulerAngles = targetTransform1.eulerAngles;
 
-			targetTransform = temp;
+			targetTransform = startPose;
 			if (targetTransform1.GetComponent<EnemyEatTransform>()) {
 				targetTransform1.SetParent(effectOriginator);
 				targetTransform1.localPosition = targetTransform1.GetComponent<EnemyEatTransform>().eatPosition;

@@ -27,22 +27,22 @@ public class EnemyBoss : MonoBehaviour
 
     public void CheckIfKilled()
     {
-        bool enemyBossExist = false;
+        bool isKilled = false;
         if (bossCategory == Constants.BossCategory.kBossNormal)
         {
             if (Controller.IsBossKilled(bossType))
             {
                 HideMeAndUnlockDependentItems();
-                enemyBossExist = true;
+                isKilled = true;
             }
         }
         else if (Controller.IsSuperBossKilled(bossType))
         {
             HideMeAndUnlockDependentItems();
-            enemyBossExist = true;
+            isKilled = true;
         }
 
-        if (!enemyBossExist)
+        if (!isKilled)
         {
             ShowMiniMapItem();
         }

@@ -89,7 +89,7 @@ public class EnemyGenerator : MonoBehaviour {
 		
         Enemy newEnemy = null;
         var initialEnemyTypeToAdd = GetEnemyTypeToAdd(Constants.EnemyType.kEnemyNone);
-        var foundEnemyType = true;
+        var isSearching = true;
 
         int loops = 0;
 
@@ -106,27 +106,27 @@ public class EnemyGenerator : MonoBehaviour {
             }
 
             if (newEnemy != null) {
-                foundEnemyType = false;
+                isSearching = false;
             } else {
                 //couldnt find that particular type
                 initialEnemyTypeToAdd = GetEnemyTypeToAdd(initialEnemyTypeToAdd);
 
                 if (initialEnemyTypeToAdd == Constants.EnemyType.kEnemyNone) {
                     newEnemy = null;
-                    foundEnemyType = false;
+                    isSearching = false;
 
 
                 }
             }
 
             loops++;
-            if (loops > 3 && foundEnemyType) {
+            if (loops > 3 && isSearching) {
 
                 newEnemy = null;
                 break;
             }
 			
-        } while (foundEnemyType);
+        } while (isSearching);
 
         return newEnemy;
     }
@@ -228,7 +228,6 @@ public class EnemyGenerator : MonoBehaviour {
                 Vector2[] addVectors = new Vector2[numberOfEnemiesToPlace];
 
 				
-                int i = 0;
                 dirs[0] = Vector3.back;
                 addVectors[0] = Vector2.zero;
 
@@ -257,8 +256,7 @@ public class EnemyGenerator : MonoBehaviour {
                     addVectors[4] = new Vector2(-randomAddVector.x, -randomAddVector.y);
                 }
 
-                i = 0;
-                for (; i < numberOfEnemiesToPlace; i++) {
+                for (int i = 0; i < numberOfEnemiesToPlace; i++) {
 
                     if (Controller.GetGameType() == Constants.GameType.kGameTypeBattles) {
                         // Battles mode takes pool entries in order instead of picking at random; one
@@ -320,30 +318,30 @@ public class EnemyGenerator : MonoBehaviour {
             // Only an enemy actually placed counts towards the total.
             totalEnemies++;
 
-            FamilyMember canAttackMate = null;
+            FamilyMember mateToAttack = null;
 
 
 
-            if (GameController.SharedController().CanAttackMate && enemy.canAttack && canAttackMate != null) {
+            if (GameController.SharedController().CanAttackMate && enemy.canAttack && mateToAttack != null) {
 
-                float dist = Vector3.Distance(GameController.SharedController().player.transform.position, canAttackMate.transform.position);
+                float dist = Vector3.Distance(GameController.SharedController().player.transform.position, mateToAttack.transform.position);
 
                 if (dist > 75.0f) {
                     GameController.SharedController().CanAttackMate = false;
 
                 } else {
-                    canAttackMate = null; //attack player
+                    mateToAttack = null; //attack player
                 }
 
             }
 
 
             Vector3 initialPos = Vector3.zero;
-            if (canAttackMate == null) {
+            if (mateToAttack == null) {
                 initialPos = GameController.SharedController().player.transform.TransformPoint(dir * GetAddValue(areInitialOnes));
             } else {
 
-                initialPos = canAttackMate.transform.TransformPoint(dir * GetAddValue(areInitialOnes));
+                initialPos = mateToAttack.transform.TransformPoint(dir * GetAddValue(areInitialOnes));
                 GameController.SharedController().ShowMateAttackText();
             }
 
@@ -357,13 +355,13 @@ public class EnemyGenerator : MonoBehaviour {
             enemy.gameObject.SetActive(true);
 
 			
-            enemy.Init(canAttackMate);
+            enemy.Init(mateToAttack);
 
 
             // An enemy sent at a mate is provoked at once rather than waiting for the player.
-            if (canAttackMate != null) {
+            if (mateToAttack != null) {
                 enemy.Provoked(GameController.SharedController().player, false);
-                canAttackMate.RegisterDelegate();
+                mateToAttack.RegisterDelegate();
             }
 
         }

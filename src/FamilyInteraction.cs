@@ -38,15 +38,13 @@ public class FamilyInteraction : MonoBehaviour {
 			// Uses fixedDeltaTime, so walkSpeed 100 gives a horizontal speed of 2 units per second
 			// at a 0.02 step; the vertical velocity is kept for gravity.
 			Vector3 v = myTransform.forward * walkSpeed * Time.fixedDeltaTime;
-			var currY = myRigidBody.velocity.y;
-			v.y = currY;
+			v.y = myRigidBody.velocity.y;
 			myRigidBody.velocity = v;
 		}
 		else if(state == FamilyInteractionState.kRunningAway)
 		{
 			Vector3 v = myTransform.forward * runSpeed * Time.fixedDeltaTime;
-			var currY = myRigidBody.velocity.y;
-			v.y = currY;
+			v.y = myRigidBody.velocity.y;
 			myRigidBody.velocity = v;
 		}
 	}

@@ -207,17 +207,17 @@ public class FamilyMember : MonoBehaviour {
 	}
 
 	public void UpdateTexture() {
-		int currChestIndex = Controller.GetTextureIndex(familyNumber);
+		int textureIndex = Controller.GetTextureIndex(familyNumber);
 
 		for (int i = 0; i < meshRenderers.Length; i++) {
-			meshRenderers[i].material = GameController.SharedController().characterEditor.mats[currChestIndex];
+			meshRenderers[i].material = GameController.SharedController().characterEditor.mats[textureIndex];
 		}
 	}
 
 	public void UpdateTatoo() {
-		int matIndex = Controller.GetTatooIndex(familyNumber);
+		int tatooIndex = Controller.GetTatooIndex(familyNumber);
 		for (int i = 0; i < meshRenderers.Length; i++) {
-			meshRenderers[i].materials[tatooMatIndex].mainTexture = GameController.SharedController().characterEditor.tatooTextures[matIndex];
+			meshRenderers[i].materials[tatooMatIndex].mainTexture = GameController.SharedController().characterEditor.tatooTextures[tatooIndex];
 		}
 	}
 

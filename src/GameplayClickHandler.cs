@@ -411,11 +411,11 @@ public class GameplayClickHandler : MonoBehaviour
 		// menu counter, with the same every-third rule.
 		if (Controller.gameModeType == GameModeType.kOffline)
 		{
-			int menuPressCount = KTPlayerPrefs.GetInt ("MapPressCount");
-			menuPressCount++;
-			KTPlayerPrefs.SetInt("MapPressCount", menuPressCount);
+			int mapPressCount = KTPlayerPrefs.GetInt ("MapPressCount");
+			mapPressCount++;
+			KTPlayerPrefs.SetInt("MapPressCount", mapPressCount);
 			
-			if (menuPressCount > 0 && (menuPressCount % 3) == 0) {
+			if (mapPressCount > 0 && (mapPressCount % 3) == 0) {
 				AdManager.ShowInterstial();
 			}
 		}

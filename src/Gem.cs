@@ -68,27 +68,27 @@ public class Gem : MonoBehaviour
 		// Disabling the collider first keeps PickUp from running again during the cutscene.
 		GetComponent<Collider>().enabled = false;
 		
-		string gemType = string.Empty;
+		string gemName = string.Empty;
 		switch(type)
 		{
 		case GemType.kBlue :
-			gemType = "Blue";
+			gemName = "Blue";
 			break;
 		case GemType.kGreen :
-			gemType = "Green";
+			gemName = "Green";
 			break;
 		case GemType.kRed :
-			gemType = "Red";
+			gemName = "Red";
 			break;
 		// kPink is shown to the player as "Purple".
 		case GemType.kPink :
-			gemType = "Purple";
+			gemName = "Purple";
 			break;
 		}
 		
-		gemType += " Gem";
+		gemName += " Gem";
 		GameController.SharedController().soundManager.PlayGemFoundSound();
-		GameController.SharedController().ShowAchNotification(gemType+" Collected!",20);
+		GameController.SharedController().ShowAchNotification(gemName+" Collected!",20);
 		
 		cutSceneCamera = GameController.SharedController().cutSceneCamera;
 		DestroyMiniMapItem();

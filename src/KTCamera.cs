@@ -116,8 +116,7 @@ public class KTCamera : MonoBehaviour
 		} 
 
 		// GetToRotate returns false on every path; what matters is the intro glide it runs.
-		bool getToRotate = GetToRotate ();
-		if (!getToRotate) {
+		if (!GetToRotate ()) {
 			if (state == Constants.CameraState.kCameraBack || state == Constants.CameraState.kCameraTop) {
 				CheckForLiveRotation ();
 			}

@@ -1217,8 +1217,7 @@ public class KTPlayer : MonoBehaviour
 				{
 					// Double speed holds only while the stamina bar can still be drained; once it
 					// is empty speed falls back to 1.
-					bool val = GameController.SharedController().uiController.DepleteStaminaBar();
-					if (val)
+					if (GameController.SharedController().uiController.DepleteStaminaBar())
 						speedVal = 2.0f;
 				}
 
@@ -1384,7 +1383,7 @@ public class KTPlayer : MonoBehaviour
 		Enemy[] currentEnemies = GameController.SharedController().enemyGenerator.GetProvokedEnemies();
 
 
-		bool status = false;
+		bool isEnemyNearby = false;
 
 		foreach (Enemy curEnemy in currentEnemies)
 		{
@@ -1392,12 +1391,12 @@ public class KTPlayer : MonoBehaviour
 
 			if (dist < sphereRadius)
 			{
-				status = true;
+				isEnemyNearby = true;
 				break;
 			}
 		}
 
-		if (!status)
+		if (!isEnemyNearby)
 		{
 			GameController.SharedController().uiController.DisableCallButton();
 		}

@@ -57,10 +57,10 @@ public class NetworkCharacter : Photon.MonoBehaviour {
 				GetComponent<MiniMapItemPlacer>().CreateMiniMapItem();
 			}
 			if (transform.FindChild("Home")) {
-				Transform tempTransform = transform.FindChild("Home");
-				if (tempTransform.GetComponent<bl_MiniMapItem>()) {
-					tempTransform.GetComponent<bl_MiniMapItem>().DestroyItem(true);
-					Destroy(tempTransform.GetComponent<bl_MiniMapItem>());
+				Transform homeTransform = transform.FindChild("Home");
+				if (homeTransform.GetComponent<bl_MiniMapItem>()) {
+					homeTransform.GetComponent<bl_MiniMapItem>().DestroyItem(true);
+					Destroy(homeTransform.GetComponent<bl_MiniMapItem>());
 				}
 			}
 			if (GetComponent<NetworkHealth>()) {
@@ -70,7 +70,7 @@ public class NetworkCharacter : Photon.MonoBehaviour {
 			player.isControllable = false;
 		} else {
 			if (GetComponent<NetworkHealth>()) {
-				Destroy(GetComponent<NetworkHealth>().energyBar.transform.gameObject);
+				Destroy(GetComponent<NetworkHealth>().energyBar.gameObject);
 				Destroy(GetComponent<NetworkHealth>());
 			}
 			nameText.gameObject.SetActive(false);

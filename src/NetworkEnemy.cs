@@ -112,12 +112,12 @@ public class NetworkEnemy : Photon.MonoBehaviour {
 
 	[PunRPC]
 	private void ApplyEnemyDamage(int damage, int playerId) {
-		bool isDeadVal = false;
+		bool isLocalPlayerDamage = false;
 		if(PhotonNetwork.player.IsLocal && playerId == GameController.SharedController().player.GetComponent<PhotonView>().viewID) {
-			isDeadVal = true;
+			isLocalPlayerDamage = true;
 		}
-		bool isDead = enemyActions.ApplyDamage (damage,isDeadVal);
-		if (isDead && isDeadVal) {
+		bool isDead = enemyActions.ApplyDamage (damage,isLocalPlayerDamage);
+		if (isDead && isLocalPlayerDamage) {
 			GameController.SharedController().player.GetComponent<NetworkCharacter>().UpdateScore(enemy.rewardValue);
 		}
 	}

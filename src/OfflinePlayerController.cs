@@ -156,9 +156,9 @@ public class OfflinePlayerController : MonoBehaviour {
 	#region Setup Player Graphics
 	void SetupMaterialAndTatoo() {
 		// Index 0 is passed to both getters and the results are applied to this player's look.
-		int textIndex = Controller.GetTextureIndex(0);
+		int textureIndex = Controller.GetTextureIndex(0);
 		int tatooIndex = Controller.GetTatooIndex(0);
-		player.UpdateMaterial(textIndex);
+		player.UpdateMaterial(textureIndex);
 		player.UpdateTatoo(tatooIndex);
 	}
 	#endregion

@@ -9,9 +9,7 @@ public class PotionUIItem : MonoBehaviour {
 	
 	void OnEnable()
 	{
-		bool isUnlocked = false;
-		
-		isUnlocked = Controller.IsPotionUnlocked(type);
+		bool isUnlocked = Controller.IsPotionUnlocked(type);
 
 		GetComponent<Toggle>().isOn = isUnlocked;
 	}

@@ -76,8 +76,8 @@ public class ShareController : MonoBehaviour {
 			//Write texture to this path (empty when only a message is shared)
 			File.WriteAllBytes( imagePath , bytes ?? new byte[0]);
 
-			AndroidJavaClass uriDash = new AndroidJavaClass("android.net.Uri");
-			AndroidJavaObject mImageUriObject = uriDash.CallStatic<AndroidJavaObject>("parse", "file://" + imagePath);
+			AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+			AndroidJavaObject mImageUriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + imagePath);
 
 
 			using (AndroidJavaClass javaClass = new AndroidJavaClass("com.ralvorix.sharelib.ShareController"))
@@ -93,7 +93,7 @@ public class ShareController : MonoBehaviour {
 				jc.Dispose();
 			}
 			mImageUriObject.Dispose();
-			uriDash.Dispose();
+			uriClass.Dispose();
 		}
 	}
 }

@@ -14,7 +14,7 @@ public class Task : MonoBehaviour
 	public string taskText;
 	public AudioClip taskClip;
 	public int rewardValue = 1000;
-	private bool isTriggered;
+	private bool isTrigger;
 	public bool hideGameObjectOnCompletion;
 	public bool canPlaySound = true;
 
@@ -27,11 +27,11 @@ public class Task : MonoBehaviour
 		// Trigger colliders are handled in OnTriggerEnter and solid ones in OnCollisionEnter; a
 		// mesh collider always counts as solid.
 		if (mainObject.GetComponent<BoxCollider>()) {
-			isTriggered = mainObject.GetComponent<BoxCollider>().isTrigger;
+			isTrigger = mainObject.GetComponent<BoxCollider>().isTrigger;
 		} else if (mainObject.GetComponent<SphereCollider>()) {
-			isTriggered = mainObject.GetComponent<SphereCollider>().isTrigger;
+			isTrigger = mainObject.GetComponent<SphereCollider>().isTrigger;
 		} else if (mainObject.GetComponent<MeshCollider>()) {
-			isTriggered = false;
+			isTrigger = false;
 		}
 		// miniTaskNumber -1 means a whole task; a task finished in an earlier session is hidden
 		// and disabled on load.
@@ -50,14 +50,14 @@ public class Task : MonoBehaviour
 
 	void OnTriggerEnter(Collider other)
 	{
-		if (isTriggered) {
+		if (isTrigger) {
 			CheckCompletionTask(other.tag);
 		}
 	}
 
 	void OnCollisionEnter(Collision other)
 	{
-		if (!isTriggered) {
+		if (!isTrigger) {
 			CheckCompletionTask(other.transform.tag);
 		}
 	}

@@ -134,11 +134,10 @@ public class TouchJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 		float magnitude = localClickPoint.magnitude;
 		if(magnitude > localRadius)
 		{
-			// The names are crossed but the Set call below swaps them back, so x stays x.
-			float ratioX = (localClickPoint.y) / magnitude;
-			float ratioY = (localClickPoint.x) / magnitude;
+			float ratioY = (localClickPoint.y) / magnitude;
+			float ratioX = (localClickPoint.x) / magnitude;
 
-			localClickPoint.Set( localRadius*ratioY, localRadius*ratioX );
+			localClickPoint.Set( localRadius*ratioX, localRadius*ratioY );
 			// The z component is set to zero when clamped.
 			inputPoint.Set(localClickPoint.x+centerPoint.x, localClickPoint.y+centerPoint.y, 0f);
 		}
