@@ -264,7 +264,7 @@ public static class SceneKit
 		if (type == typeof(Material)) return Mat(name);
 		if (type == typeof(Texture) || type == typeof(Texture2D)) { Texture2D t = new Texture2D(1, 1); t.name = name; return t; }
 		if (type == typeof(Font)) return new Font();
-		if (type == typeof(GameObject)) return Panel(name, Panel(name + " Holder", owner).transform).gameObject;
+		if (type == typeof(GameObject)) return Panel(name, Panel(name + " Holder", owner).transform);
 		if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) {
 			GameObject go = Panel(name, Panel(name + " Holder", owner).transform);
 			if (type == typeof(Transform) || type == typeof(RectTransform)) return go.transform;

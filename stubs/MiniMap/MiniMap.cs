@@ -19,7 +19,7 @@ public class bl_MiniMap : MonoBehaviour
 		transform.eulerAngles = new Vector3(transform.eulerAngles.x, m_Target.transform.eulerAngles.y, transform.eulerAngles.z);
 	}
 
-	internal Transform IconsParent { get { return iconsRoot != null ? (Transform)iconsRoot : transform; } }
+	internal Transform IconsParent { get { return iconsRoot != null ? iconsRoot : transform; } }
 }
 
 public class bl_MiniMapItem : MonoBehaviour

@@ -152,8 +152,7 @@ public static class PhotonNetwork
 		}
 		state = State.Leaving;
 		Answer(() => {
-			Room left = currentRoom;
-			RemoveFromRoom(left, localPlayer);
+			RemoveFromRoom(currentRoom, localPlayer);
 			currentRoom = null;
 			localPlayer.actorID = -1;
 			// Leaving cleans up everything PhotonNetwork instantiated here, the other players' copies too.
@@ -203,7 +202,7 @@ public static class PhotonNetwork
 		}
 		GameObject go = null;
 		Engine.Build(() => {
-			go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
+			go = UnityEngine.Object.Instantiate(prefab, position, rotation);
 			foreach (PhotonView view in go.GetComponentsInChildren<PhotonView>(true))
 				view.Setup(AllocateViewId(ownerId), ownerId, data, go);
 		});

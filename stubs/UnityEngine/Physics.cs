@@ -216,7 +216,7 @@ namespace UnityEngine
 			velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
 			Bounds b = bounds;
 			RaycastHit hit;
-			isGrounded = Physics.RaycastAll(new Ray(b.center, Vector3.down), b.extents.y + 0.05f, Physics.DefaultRaycastLayers, this, out hit);
+			isGrounded = Physics.RaycastIgnoring(new Ray(b.center, Vector3.down), b.extents.y + 0.05f, Physics.DefaultRaycastLayers, this, out hit);
 			return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
 		}
 	}
@@ -279,11 +279,11 @@ namespace UnityEngine
 				float support = float.NegativeInfinity;
 				foreach (Collider other in Physics.colliders.ToArray()) {
 					if (!other.Live || other.isTrigger || Array.IndexOf(own, other) >= 0) continue;
-					Rigidbody orb = other.attachedRigidbody;
-					if (orb != null && !orb.isKinematic) continue;
-					Bounds ob = other.bounds;
-					if (ob.max.x < body.min.x + move.x || ob.min.x > body.max.x + move.x || ob.max.z < body.min.z + move.z || ob.min.z > body.max.z + move.z) continue;
-					float top = ob.max.y;
+					Rigidbody otherBody = other.attachedRigidbody;
+					if (otherBody != null && !otherBody.isKinematic) continue;
+					Bounds otherBounds = other.bounds;
+					if (otherBounds.max.x < body.min.x + move.x || otherBounds.min.x > body.max.x + move.x || otherBounds.max.z < body.min.z + move.z || otherBounds.min.z > body.max.z + move.z) continue;
+					float top = otherBounds.max.y;
 					if (top >= bottom && top <= centerY && top > support) support = top;
 				}
 				if (support > float.NegativeInfinity) {
@@ -336,7 +336,7 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static bool RaycastAll(Ray ray, float maxDistance, int layerMask, Collider ignore, out RaycastHit hitInfo)
+		internal static bool RaycastIgnoring(Ray ray, float maxDistance, int layerMask, Collider ignore, out RaycastHit hitInfo)
 		{
 			return NearestHit(ray, maxDistance, layerMask, QueryTriggerInteraction.Ignore, ignore, out hitInfo);
 		}
@@ -373,20 +373,19 @@ namespace UnityEngine
 			foreach (Collider c in all)
 				if (c.Live) { bodyOf[c] = c.attachedRigidbody; boundsOf[c] = c.bounds; }
 			foreach (Collider a in bodyOf.Keys) {
-				Rigidbody ra = bodyOf[a];
-				if (ra == null || !ra.detectCollisions) continue;
+				Rigidbody bodyA = bodyOf[a];
+				if (bodyA == null || !bodyA.detectCollisions) continue;
 				Bounds ba = boundsOf[a];
 				ba.extents += Vector3.one * contactSlop;
 				foreach (Collider b in bodyOf.Keys) {
 					if (a == b) continue;
-					Rigidbody rbb = bodyOf[b];
-					if (rbb == ra) continue;
-					if (rbb != null && b.GetInstanceID() < a.GetInstanceID()) continue;
+					Rigidbody bodyB = bodyOf[b];
+					if (bodyB == bodyA) continue;
+					if (bodyB != null && b.GetInstanceID() < a.GetInstanceID()) continue;
 					if (!ba.Intersects(boundsOf[b])) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
-					if (!trigger && ra.isKinematic && (rbb == null || rbb.isKinematic)) continue;
-					long key = Key(a, b);
-					now[key] = new KeyValuePair<Collider, Collider>(a, b);
+					if (!trigger && bodyA.isKinematic && (bodyB == null || bodyB.isKinematic)) continue;
+					now[Key(a, b)] = new KeyValuePair<Collider, Collider>(a, b);
 				}
 			}
 			foreach (KeyValuePair<long, KeyValuePair<Collider, Collider>> pair in now) {
